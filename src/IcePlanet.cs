@@ -1,0 +1,5 @@
+/// <summary>
+/// Uses diamond-square generation unchanged.
+/// </summary>
+public class IcePlanet : DiamondSquarePlanet {
+}
