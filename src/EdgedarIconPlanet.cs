@@ -25,9 +25,9 @@ public class EdgedarIconPlanet : EdgedarIcon
             return;
         }
 
-        // UNEXPLORED gets the unscanned sprite, and every other non-complete state gets the
+        // UNSCANNED gets the unscanned sprite, and every other non-complete state gets the
         // unexplored sprite.
-        if (planet.Interactable.State==PlanetInteractable.PlanetInteractionState.UNEXPLORED)
+        if (planet.Interactable.State==PlanetInteractable.PlanetInteractionState.UNSCANNED)
         {
             icon.sprite = unscannedSprite;
         }

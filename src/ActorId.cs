@@ -1,0 +1,6 @@
+public enum ActorId
+{
+    NONE,
+    STATION,
+    ALIEN,
+}

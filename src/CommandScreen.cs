@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class CommandScreen : StationScreen
+{
+    public UIButton commanderButton;
+}

@@ -1,0 +1,4 @@
+public enum Crew
+{
+    SCIENCE_OFFICER,
+}

@@ -1,0 +1,4 @@
+public class EngineModule : ShipModule
+{
+    public float thrust = 10000f;
+}

@@ -1,0 +1,6 @@
+/// <summary>
+/// The choices a new game starts with.
+/// </summary>
+public class GameStartPrefs
+{
+}

@@ -1,0 +1,4 @@
+public interface IHexCell
+{
+    HexCoordinates Coordinates { get; set; }
+}

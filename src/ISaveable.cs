@@ -1,0 +1,5 @@
+public interface ISaveable<T>
+{
+    T GetSaveData();
+    void LoadFromData(T data);
+}

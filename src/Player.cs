@@ -1,0 +1,110 @@
+using UnityEngine;
+
+/// <summary>
+/// The player: names, research points and the ship they fly.
+/// </summary>
+public class Player : Manager<Player>, ISaveable<PlayerData>
+{
+    /// <summary>
+    /// Hostile ships closer than this put the player in combat.
+    /// </summary>
+    public const float COMBAT_RANGE = 500f;
+
+    public string playerName;
+    public string shipName;
+    public CameraController cameraController;
+
+    [SerializeField]
+    private Ship playerShip;
+    private int researchPoints;
+    private Vector3 lastPosition;
+
+    public static Ship PlayerShip
+    {
+        get { return Instance.playerShip; }
+        set { Instance.playerShip = value; }
+    }
+
+    /// <summary>
+    /// The player ship's position, or where it was last when there is none.
+    /// </summary>
+    public static Vector3 PlayerPosition
+    {
+        get
+        {
+            if (PlayerShip != null)
+            {
+                Instance.lastPosition = PlayerShip.Position;
+            }
+            return Instance.lastPosition;
+        }
+    }
+
+    public static int ResearchPoints
+    {
+        get { return Instance.researchPoints; }
+        set { Instance.researchPoints = value; }
+    }
+
+    public static Team Team
+    {
+        get { return TeamManager.GetTeam(TeamId.PLAYER); }
+    }
+
+    /// <summary>
+    /// True while a living ship of a team hostile to the player is within COMBAT_RANGE.
+    /// </summary>
+    public static bool InCombat
+    {
+        get
+        {
+            foreach (Ship ship in GameWorld.ActiveShips)
+            {
+                if (ship != PlayerShip && ship.Owner.Team.IsEnemy(TeamId.PLAYER)
+                    && Vector3.Distance(ship.Position, PlayerPosition) < COMBAT_RANGE)
+                {
+                    return true;
+                }
+            }
+            return false;
+        }
+    }
+
+    public PlayerData GetSaveData()
+    {
+        var data = new PlayerData();
+        data.playerName = playerName;
+        data.shipName = shipName;
+        data.researchPoints = researchPoints;
+        data.coordinates = GameWorld.PlayerCoordinates;
+        if (playerShip != null)
+        {
+            data.shipData = playerShip.GetSaveData();
+        }
+        return data;
+    }
+
+    /// <summary>
+    /// The ship is the one a loaded sector already holds under its id, or else is recreated from
+    /// its data; it is then placed at the saved coordinates.
+    /// </summary>
+    public void LoadFromData(PlayerData data)
+    {
+        playerName = data.playerName;
+        shipName = data.shipName;
+        researchPoints = data.researchPoints;
+        if (data.shipData != null)
+        {
+            Ship ship = GameWorld.GetPersistent(data.shipData.persistentId) as Ship;
+            if (ship == null)
+            {
+                ship = GameWorld.LoadPersistent(data.shipData) as Ship;
+            }
+            PlayerShip = ship;
+        }
+        if (data.coordinates != null)
+        {
+            GameWorld.PlayerCoordinates = data.coordinates;
+        }
+    }
+}

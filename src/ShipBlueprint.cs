@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// A ship design built at the shipyard.
+/// </summary>
+public class ShipBlueprint : ScriptableObject
+{
+}

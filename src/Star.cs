@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class Star : PersistentObject
+{
+    public Light planetLight;
+}

@@ -1,0 +1,10 @@
+public enum UISound
+{
+    OPEN_SURVEY,
+    CLOSE_SURVEY,
+    DISCOVERY,
+    OPEN_STATION,
+    CLOSE_STATION,
+    ANOMALY_DETECTED,
+    BUTTON_HOVER,
+}

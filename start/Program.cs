@@ -1,0 +1,143 @@
+using System;
+using System.Globalization;
+using System.Linq;
+using TMPro;
+using UnityEngine;
+using UnityEngine.UI;
+
+/// <summary>
+/// The host's part of a Unity player: builds the scene, runs the frame loop and reads commands
+/// from stdin, one a line, until end of input.
+/// </summary>
+public static class Program
+{
+    public const float FRAME = 1f / 60f;
+
+    public static void Main()
+    {
+        Start();
+        string line;
+        while ((line = Console.ReadLine()) != null)
+        {
+            Run(line.Trim());
+        }
+    }
+
+    /// <summary>
+    /// Builds the scene, runs the first frame, then does what the start-up script did.
+    /// </summary>
+    public static void Start()
+    {
+        Scene.Build();
+        EngineLoop.Step(FRAME);
+        GameAnalytics.ApplicationStart();
+        GameManager.Instance.Init();
+    }
+
+    public static void Run(string line)
+    {
+        if (line.Length == 0)
+        {
+            return;
+        }
+        string[] words = line.Split(' ', 2, StringSplitOptions.RemoveEmptyEntries);
+        string rest = words.Length > 1 ? words[1].Trim() : "";
+        switch (words[0])
+        {
+            case "wait":
+                Wait(Seconds(rest));
+                break;
+            case "hold":
+                string[] args = rest.Split(' ', StringSplitOptions.RemoveEmptyEntries);
+                KeyCode key = Key(args[0]);
+                EngineLoop.Hold(key, true);
+                Wait(Seconds(args[1]));
+                EngineLoop.Hold(key, false);
+                EngineLoop.Step(FRAME);
+                break;
+            case "scroll":
+                EngineLoop.Scroll(Seconds(rest));
+                EngineLoop.Step(FRAME);
+                break;
+            case "click":
+                Click(rest);
+                EngineLoop.Step(FRAME);
+                break;
+            case "mouse":
+                string[] mouse = rest.Split(' ', 2);
+                GameObject target = GameObject.Find(mouse[1].Trim());
+                if (target == null)
+                {
+                    Console.WriteLine("No object named " + mouse[1].Trim());
+                    break;
+                }
+                target.SendMessage("OnMouse" + char.ToUpper(mouse[0][0]) + mouse[0].Substring(1), SendMessageOptions.DontRequireReceiver);
+                EngineLoop.Step(FRAME);
+                break;
+            case "screen":
+                Screen();
+                break;
+            default:
+                EngineLoop.Press(Key(words[0]));
+                EngineLoop.Step(FRAME);
+                break;
+        }
+    }
+
+    static float Seconds(string text)
+    {
+        return float.Parse(text, CultureInfo.InvariantCulture);
+    }
+
+    static KeyCode Key(string name)
+    {
+        return (KeyCode)Enum.Parse(typeof(KeyCode), name, true);
+    }
+
+    static void Wait(float seconds)
+    {
+        for (float t = 0; t < seconds - 0.0001f; t += FRAME)
+        {
+            EngineLoop.Step(FRAME);
+        }
+    }
+
+    static void Click(string label)
+    {
+        foreach (Button button in UnityEngine.Object.FindObjectsOfType<Button>())
+        {
+            if (!button.interactable)
+            {
+                continue;
+            }
+            Text text = button.GetComponentInChildren<Text>();
+            TextMeshProUGUI tmp = button.GetComponentInChildren<TextMeshProUGUI>();
+            if (button.name == label || (text != null && text.text.StartsWith(label)) || (tmp != null && tmp.text.StartsWith(label)))
+            {
+                button.onClick.Invoke();
+                return;
+            }
+        }
+        Console.WriteLine("No button " + label);
+    }
+
+    /// <summary>
+    /// The stand-in for the screen: the texts that show, then where each persistent object is.
+    /// </summary>
+    static void Screen()
+    {
+        foreach (Text text in UnityEngine.Object.FindObjectsOfType<Text>().Where(t => t.enabled && !string.IsNullOrEmpty(t.text)))
+        {
+            Console.WriteLine(text.name + ": " + text.text);
+        }
+        foreach (TextMeshProUGUI text in UnityEngine.Object.FindObjectsOfType<TextMeshProUGUI>().Where(t => t.enabled && !string.IsNullOrEmpty(t.text)))
+        {
+            Console.WriteLine(text.name + ": " + text.text);
+        }
+        foreach (PersistentObject persistent in UnityEngine.Object.FindObjectsOfType<PersistentObject>())
+        {
+            Vector3 p = persistent.transform.position;
+            Console.WriteLine(string.Format(CultureInfo.InvariantCulture, "{0} at ({1:0.0}, {2:0.0})", persistent.name, p.x, p.z));
+        }
+    }
+}

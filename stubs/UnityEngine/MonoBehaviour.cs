@@ -1,0 +1,50 @@
+// Stand-in for UnityEngine.MonoBehaviour, ScriptableObject and coroutines (Unity engine).
+using System;
+using System.Collections;
+
+namespace UnityEngine
+{
+    public class MonoBehaviour : Behaviour
+    {
+        [NonSerialized] internal bool awoken, started, live;
+
+        public Coroutine StartCoroutine(IEnumerator routine) { return PlayerLoop.StartCoroutine(this, routine); }
+        public void StopCoroutine(Coroutine routine) { PlayerLoop.StopCoroutines(this, routine, null); }
+        public void StopCoroutine(IEnumerator routine) { PlayerLoop.StopCoroutines(this, null, routine); }
+        public void StopAllCoroutines() { PlayerLoop.StopCoroutines(this, null, null); }
+
+    }
+
+    public class ScriptableObject : Object
+    {
+        public static T CreateInstance<T>() where T : ScriptableObject { return (T)CreateInstance(typeof(T)); }
+        public static ScriptableObject CreateInstance(Type type)
+        {
+            var so = (ScriptableObject)Activator.CreateInstance(type, true);
+            so.name = "";
+            PlayerLoop.Call(so, "Awake");
+            PlayerLoop.Call(so, "OnEnable");
+            return so;
+        }
+    }
+
+    public class YieldInstruction { }
+
+    public sealed class Coroutine : YieldInstruction
+    {
+        internal MonoBehaviour owner;
+        internal IEnumerator routine;
+        internal object wait;
+        internal float until;
+        internal int steppedFrame;
+        internal bool done;
+    }
+
+    public sealed class WaitForSeconds : YieldInstruction
+    {
+        internal float seconds;
+        public WaitForSeconds(float seconds) { this.seconds = seconds; }
+    }
+
+    public sealed class WaitForEndOfFrame : YieldInstruction { }
+}
