@@ -46,7 +46,7 @@ namespace PixelCrushers.DialogueSystem
 
         public virtual void ShowResponses(Subtitle subtitle, Response[] responses, float timeout)
         {
-            Dialogue.ResponseMenu.ShowResponses(subtitle, responses, transform);
+            Dialogue.ResponseMenu.ShowResponses(responses, transform);
         }
 
         /// <summary>data is the Response of the clicked button.</summary>

@@ -16,7 +16,7 @@ namespace PixelCrushers.DialogueSystem
         /// <summary>Buttons send their response to target's OnClick.</summary>
         protected abstract void SetResponseButtons(Response[] responses, Transform target);
 
-        public virtual void ShowResponses(Subtitle subtitle, Response[] responses, Transform target)
+        public virtual void ShowResponses(Response[] responses, Transform target)
         {
             ClearResponseButtons();
             SetResponseButtons(responses, target);

@@ -60,7 +60,7 @@ namespace PixelCrushers.DialogueSystem
         {
             currentEntry = entry;
             Lua.Run(entry.script);
-            subtitle = new Subtitle { formattedText = Format(entry.text), dialogueEntry = entry };
+            subtitle = new Subtitle { formattedText = Format(entry.text) };
             dialogueUI.Dialogue.NPCSubtitle.SetActive(true);
             dialogueUI.Dialogue.NPCSubtitle.SetSubtitle(subtitle);
             dialogueUI.ShowContinueButton(subtitle);

@@ -1,5 +1,6 @@
 // Stand-in for PixelCrushers.DialogueSystem.Lua (Dialogue System): the Lua environment, run by MoonSharp.
 using System;
+using System.IO;
 using System.Linq;
 using System.Reflection;
 using MoonSharp.Interpreter;
@@ -9,8 +10,26 @@ namespace PixelCrushers.DialogueSystem
 {
     public static class Lua
     {
-        internal static readonly Script Environment = new Script();
+        internal static readonly Script Environment = NewEnvironment();
         internal static readonly Table Variables = NewVariables();
+
+        /// <summary>
+        /// MoonSharp takes the UnityEngine stand-in for Unity and prints an error while it sets up
+        /// a Unity script loader (never used here), so its first start runs with stdout muted.
+        /// </summary>
+        private static Script NewEnvironment()
+        {
+            var stdout = Console.Out;
+            Console.SetOut(TextWriter.Null);
+            try
+            {
+                return new Script();
+            }
+            finally
+            {
+                Console.SetOut(stdout);
+            }
+        }
 
         private static Table NewVariables()
         {

@@ -4,7 +4,6 @@ namespace PixelCrushers.DialogueSystem
     public class Subtitle
     {
         public FormattedText formattedText;
-        public DialogueEntry dialogueEntry;
 
         /// <summary>The database holds no portraits, so there is none.</summary>
         public UnityEngine.Texture2D GetSpeakerPortrait()

@@ -46,7 +46,7 @@ namespace UnityEngine
 
         static GameObject CloneTree(GameObject src, Dictionary<object, object> map)
         {
-            var go = new GameObject(src.name, src.transform.GetType()) { tag = src.tag, layer = src.layer };
+            var go = new GameObject(src.name, src.transform.GetType()) { layer = src.layer };
             go.active = src.active;
             map[src] = go;
             map[src.transform] = go.transform;

@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.Debug, Application, SystemInfo, Time and Screen (Unity engine): console output and host values.
+// Stand-in for UnityEngine.Debug, Application, SystemInfo and Time (Unity engine): console output and host values.
 using System;
 using System.Diagnostics;
 
@@ -13,12 +13,6 @@ namespace UnityEngine
         public static void LogWarning(object message, Object context) { LogWarning(message); }
         public static void LogError(object message) { Console.WriteLine("Error: " + message); }
         public static void LogError(object message, Object context) { LogError(message); }
-        public static void LogException(Exception e) { LogError(e); }
-        public static void LogFormat(string format, params object[] args) { Log(string.Format(format, args)); }
-        public static void LogWarningFormat(string format, params object[] args) { LogWarning(string.Format(format, args)); }
-        public static void LogErrorFormat(string format, params object[] args) { LogError(string.Format(format, args)); }
-        public static void DrawLine(Vector3 start, Vector3 end, Color color) { }
-        public static void DrawRay(Vector3 start, Vector3 dir, Color color) { }
     }
 
     public static class Application
@@ -37,7 +31,6 @@ namespace UnityEngine
         public static string operatingSystem { get { return Environment.OSVersion.ToString(); } }
         public static int processorFrequency { get { return 0; } }
         public static string processorType { get { return System.Runtime.InteropServices.RuntimeInformation.ProcessArchitecture + " x" + Environment.ProcessorCount; } }
-        public static int processorCount { get { return Environment.ProcessorCount; } }
         public static int systemMemorySize { get { return (int)(GC.GetGCMemoryInfo().TotalAvailableMemoryBytes / (1024 * 1024)); } }
     }
 
@@ -54,7 +47,6 @@ namespace UnityEngine
         public static float fixedDeltaTime { get; set; } = 0.02f;
         public static float deltaTime { get { return inFixedStep ? fixedDeltaTime : frameDelta; } }
         public static float unscaledDeltaTime { get { return unscaledFrameDelta; } }
-        public static float fixedUnscaledDeltaTime { get { return fixedDeltaTime; } }
         public static float time { get { return inFixedStep ? fixedTime : scaledTime; } }
         public static float unscaledTime { get { return realTime; } }
         public static int frameCount { get { return frames; } }
@@ -65,11 +57,5 @@ namespace UnityEngine
             frameDelta = unscaledFrameDelta = scaledTime = realTime = fixedTime = 0f;
             frames = 0; timeScale = 1f; fixedDeltaTime = 0.02f; inFixedStep = false;
         }
-    }
-
-    public static class Screen
-    {
-        public static int width { get; set; } = 1920;
-        public static int height { get; set; } = 1080;
     }
 }

@@ -38,8 +38,20 @@ namespace UnityEngine
             PlayerLoop.DestroyDue();
         }
 
+        /// Activates the given inactive roots together and then wakes them, as loading a scene does.
+        public static void Load(params GameObject[] roots)
+        {
+            foreach (GameObject root in roots) root.active = true;
+            foreach (GameObject root in roots) PlayerLoop.Refresh(root);
+        }
+
         public static void Press(KeyCode key) { Input.pressed.Add(key); }
-        public static void Hold(KeyCode key, bool down) { if (down) Input.held.Add(key); else Input.held.Remove(key); }
+        /// Holding a key down also counts as pressing it on the next frame.
+        public static void Hold(KeyCode key, bool down)
+        {
+            if (!down) Input.held.Remove(key);
+            else if (Input.held.Add(key)) Input.pressed.Add(key);
+        }
         public static void Scroll(float delta) { Input.pendingScroll += delta; }
 
         /// Empties the scene and resets time, input, physics and loaded resources.

@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.GameObject (Unity engine): components, activation, tags, messages.
+// Stand-in for UnityEngine.GameObject (Unity engine): components, activation, Find, messages.
 using System;
 using System.Collections.Generic;
 
@@ -12,14 +12,9 @@ namespace UnityEngine
 
         public GameObject() : this("New Game Object") { }
         public GameObject(string name) : this(name, typeof(Transform)) { }
-        public GameObject(string name, params Type[] components) : this(name, typeof(Transform))
-        {
-            foreach (Type t in components) AddComponent(t);
-        }
         internal GameObject(string name, Type transformType)
         {
             this.name = name;
-            tag = "Untagged";
             _transform = (Transform)PlayerLoop.Create(transformType, this);
             components.Add(_transform);
             PlayerLoop.objects.Add(this);
@@ -27,7 +22,6 @@ namespace UnityEngine
 
         public Transform transform { get { return _transform; } }
         public GameObject gameObject { get { return this; } }
-        public string tag { get; set; }
         public int layer { get; set; }
         public bool activeSelf { get { return active; } }
         public bool activeInHierarchy
@@ -39,7 +33,6 @@ namespace UnityEngine
                 return !destroyed;
             }
         }
-        public bool CompareTag(string t) { return tag == t; }
 
         public void SetActive(bool value)
         {
@@ -61,8 +54,7 @@ namespace UnityEngine
         public Component AddComponent(Type type)
         {
             foreach (RequireComponent r in type.GetCustomAttributes(typeof(RequireComponent), true))
-                foreach (Type need in new[] { r.m_Type0, r.m_Type1, r.m_Type2 })
-                    if (need != null && GetComponent(need) == null) AddComponent(need);
+                if (GetComponent(r.m_Type0) == null) AddComponent(r.m_Type0);
             Component c = PlayerLoop.Create(type, this);
             if (c is Transform t) { ReplaceTransform(t); return t; }
             components.Add(c);
@@ -77,13 +69,6 @@ namespace UnityEngine
                 if (!c.destroyed && type.IsInstanceOfType(c)) return c;
             return null;
         }
-        public Component GetComponent(string type)
-        {
-            foreach (Component c in components)
-                if (!c.destroyed && c.GetType().Name == type) return c;
-            return null;
-        }
-        public bool TryGetComponent<T>(out T component) { component = GetComponent<T>(); return component != null; }
         public T[] GetComponents<T>() { var l = new List<T>(); Collect(this, l, false, true); return l.ToArray(); }
         public T GetComponentInChildren<T>() { return GetComponentInChildren<T>(false); }
         public T GetComponentInChildren<T>(bool includeInactive)
@@ -107,13 +92,6 @@ namespace UnityEngine
                 if (c != null) return c;
             }
             return default(T);
-        }
-        public T[] GetComponentsInParent<T>(bool includeInactive = false)
-        {
-            var l = new List<T>();
-            for (Transform t = transform; t != null; t = t.parent)
-                if (includeInactive || t.gameObject.activeInHierarchy) Collect(t.gameObject, l, true, false);
-            return l.ToArray();
         }
 
         static void Collect<T>(GameObject go, List<T> list, bool includeInactive, bool recurse)
@@ -142,17 +120,6 @@ namespace UnityEngine
             foreach (GameObject go in PlayerLoop.objects)
                 if (!go.destroyed && go.name == name && go.activeInHierarchy) return go;
             return null;
-        }
-        public static GameObject FindWithTag(string tag) { return FindGameObjectWithTag(tag); }
-        public static GameObject FindGameObjectWithTag(string tag)
-        {
-            foreach (GameObject go in PlayerLoop.objects)
-                if (!go.destroyed && go.tag == tag && go.activeInHierarchy) return go;
-            return null;
-        }
-        public static GameObject[] FindGameObjectsWithTag(string tag)
-        {
-            return PlayerLoop.objects.FindAll(go => !go.destroyed && go.tag == tag && go.activeInHierarchy).ToArray();
         }
     }
 

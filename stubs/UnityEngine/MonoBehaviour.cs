@@ -9,9 +9,6 @@ namespace UnityEngine
         [NonSerialized] internal bool awoken, started, live;
 
         public Coroutine StartCoroutine(IEnumerator routine) { return PlayerLoop.StartCoroutine(this, routine); }
-        public void StopCoroutine(Coroutine routine) { PlayerLoop.StopCoroutines(this, routine, null); }
-        public void StopCoroutine(IEnumerator routine) { PlayerLoop.StopCoroutines(this, null, routine); }
-        public void StopAllCoroutines() { PlayerLoop.StopCoroutines(this, null, null); }
 
     }
 

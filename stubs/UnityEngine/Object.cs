@@ -11,9 +11,7 @@ namespace UnityEngine
         [NonSerialized] string objectName;
 
         public virtual string name { get { return objectName; } set { objectName = value; } }
-        public HideFlags hideFlags { get; set; }
 
-        public int GetInstanceID() { return RuntimeHelpers.GetHashCode(this); }
         public override string ToString() { return (destroyed ? "null" : name) + " (" + GetType().FullName + ")"; }
         public override bool Equals(object other) { return other is Object o ? this == o : other == null && destroyed; }
         public override int GetHashCode() { return RuntimeHelpers.GetHashCode(this); }
@@ -30,8 +28,6 @@ namespace UnityEngine
 
         public static void Destroy(Object obj) { PlayerLoop.Destroy(obj, 0f); }
         public static void Destroy(Object obj, float t) { PlayerLoop.Destroy(obj, t); }
-        public static void DestroyImmediate(Object obj) { PlayerLoop.DestroyNow(obj); }
-        public static void DontDestroyOnLoad(Object target) { }
 
         public static Object Instantiate(Object original) { return Cloner.Clone(original, null, true, false, Vector3.zero, Quaternion.identity); }
         public static Object Instantiate(Object original, Transform parent) { return Cloner.Clone(original, parent, false, false, Vector3.zero, Quaternion.identity); }
@@ -62,6 +58,4 @@ namespace UnityEngine
             return (Object[])result;
         }
     }
-
-    public enum HideFlags { None = 0, HideInHierarchy = 1, HideInInspector = 2, DontSaveInEditor = 4, NotEditable = 8, DontSaveInBuild = 16, DontUnloadUnusedAsset = 32, DontSave = 52, HideAndDontSave = 61 }
 }

@@ -23,7 +23,6 @@ namespace UnityEngine
         public static implicit operator int(LayerMask m) { return m.m_Mask; }
         public static implicit operator LayerMask(int i) { return new LayerMask { m_Mask = i }; }
         public static int NameToLayer(string name) { return name == "" ? -1 : Array.IndexOf(names, name); }
-        public static string LayerToName(int layer) { return layer >= 0 && layer < names.Length ? names[layer] : ""; }
         public static int GetMask(params string[] layerNames)
         {
             int mask = 0;
@@ -36,17 +35,13 @@ namespace UnityEngine
     {
         public Collider collider { get; internal set; }
         public Vector3 point { get; internal set; }
-        public Vector3 normal { get; internal set; }
         public float distance { get; internal set; }
-        public Rigidbody rigidbody { get { return collider == null ? null : collider.attachedRigidbody; } }
-        public Transform transform { get { return collider == null ? null : collider.transform; } }
     }
 
     public class Collider : Component
     {
         public Collider() { Physics.colliders.Add(this); }
         public bool enabled { get; set; } = true;
-        public bool isTrigger { get; set; }
         public Rigidbody attachedRigidbody { get { return GetComponentInParent<Rigidbody>(); } }
         /// World box of the collider; spheres override Sphere.
         public virtual Bounds bounds { get { return Box(Vector3.zero, Vector3.one); } }
@@ -84,55 +79,26 @@ namespace UnityEngine
         public override Bounds bounds { get { return Box(center, size); } }
     }
 
-    public class CapsuleCollider : Collider
-    {
-        public Vector3 center { get; set; }
-        public float radius { get; set; } = 0.5f;
-        public float height { get; set; } = 2f;
-        public int direction { get; set; } = 1;
-        public override Bounds bounds
-        {
-            get
-            {
-                Vector3 size = Vector3.one * (2f * radius);
-                size[direction] = Math.Max(height, 2f * radius);
-                return Box(center, size);
-            }
-        }
-    }
-
-    public class MeshCollider : Collider
-    {
-        public Mesh sharedMesh { get; set; }
-        public bool convex { get; set; }
-        public override Bounds bounds { get { Bounds b = sharedMesh == null ? new Bounds(Vector3.zero, Vector3.one) : sharedMesh.bounds; return Box(b.center, b.size); } }
-    }
-
     public class Rigidbody : Component
     {
+        const float MaxSpin = 7f;
         [NonSerialized] Vector3 pendingVelocity, pendingAngular;
         public Vector3 velocity { get; set; }
         public Vector3 angularVelocity { get; set; }
         public float mass { get; set; } = 1f;
         public float drag { get; set; }
         public float angularDrag { get; set; } = 0.05f;
-        public float maxAngularVelocity { get; set; } = 7f;
-        public bool isKinematic { get; set; }
-        public bool useGravity { get; set; }
+        /// Held only: the space game's bodies have no gravity to fall under.
+        public bool useGravity { get; set; } = true;
         public RigidbodyConstraints constraints { get; set; }
-        public Vector3 centerOfMass { get; set; }
         public Vector3 position { get { return transform.position; } set { transform.position = value; } }
-        public Quaternion rotation { get { return transform.rotation; } set { transform.rotation = value; } }
 
         public Rigidbody() { Physics.bodies.Add(this); }
 
-        public void ResetCenterOfMass() { centerOfMass = Vector3.zero; }
-        public void AddForce(Vector3 force) { AddForce(force, ForceMode.Force); }
+        /// The centre of mass is always the object's origin here.
+        public void ResetCenterOfMass() { }
         public void AddForce(Vector3 force, ForceMode mode) { pendingVelocity += Change(force, mode, mass); }
-        public void AddRelativeForce(Vector3 force, ForceMode mode = ForceMode.Force) { AddForce(transform.rotation * force, mode); }
-        public void AddTorque(Vector3 torque) { AddTorque(torque, ForceMode.Force); }
         public void AddTorque(Vector3 torque, ForceMode mode) { pendingAngular += Change(torque, mode, mass); }
-        public void AddRelativeTorque(Vector3 torque, ForceMode mode = ForceMode.Force) { AddTorque(transform.rotation * torque, mode); }
 
         public void AddExplosionForce(float explosionForce, Vector3 explosionPosition, float explosionRadius, float upwardsModifier, ForceMode mode)
         {
@@ -141,10 +107,6 @@ namespace UnityEngine
             if (dist < 1e-6f || (explosionRadius > 0f && dist > explosionRadius)) return;
             float scale = explosionRadius > 0f ? 1f - dist / explosionRadius : 1f;
             AddForce(d / dist * (explosionForce * scale), mode);
-        }
-        public void AddExplosionForce(float explosionForce, Vector3 explosionPosition, float explosionRadius)
-        {
-            AddExplosionForce(explosionForce, explosionPosition, explosionRadius, 0f, ForceMode.Force);
         }
 
         static Vector3 Change(Vector3 v, ForceMode mode, float mass)
@@ -163,10 +125,9 @@ namespace UnityEngine
         {
             Vector3 v = velocity + pendingVelocity, w = angularVelocity + pendingAngular;
             pendingVelocity = pendingAngular = Vector3.zero;
-            if (isKinematic) return;
             v *= 1f / (1f + dt * drag);
             w *= 1f / (1f + dt * angularDrag);
-            if (w.magnitude > maxAngularVelocity) w = w.normalized * maxAngularVelocity;
+            if (w.magnitude > MaxSpin) w = w.normalized * MaxSpin;
             RigidbodyConstraints c = constraints;
             if ((c & RigidbodyConstraints.FreezePositionX) != 0) v.x = 0f;
             if ((c & RigidbodyConstraints.FreezePositionY) != 0) v.y = 0f;
@@ -217,8 +178,7 @@ namespace UnityEngine
                 else { Bounds b = c.bounds; b.extents += Vector3.one * radius; t = RayBox(ray, b); }
                 if (t < 0f || t > maxDistance) continue;
                 Vector3 at = ray.GetPoint(t);
-                Vector3 normal = (at - c.bounds.center).normalized;
-                results[n++] = new RaycastHit { collider = c, distance = t, normal = normal, point = at - normal * radius };
+                results[n++] = new RaycastHit { collider = c, distance = t, point = at - (at - c.bounds.center).normalized * radius };
             }
             return n;
         }

@@ -42,7 +42,6 @@ namespace UnityEngine
 
         public Color color { get { return GetColor("_Color"); } set { SetColor("_Color", value); } }
         public Texture mainTexture { get { return GetTexture("_MainTex"); } set { SetTexture("_MainTex", value); } }
-        public Vector2 mainTextureOffset { get { return GetTextureOffset("_MainTex"); } set { SetTextureOffset("_MainTex", value); } }
         public void SetColor(string n, Color c) { colors[n] = c; }
         public void SetColor(int id, Color c) { colors[N(id)] = c; }
         public Color GetColor(string n) { return Get(colors, n); }
@@ -53,7 +52,6 @@ namespace UnityEngine
         public void SetVector(string n, Vector4 v) { vectors[n] = v; }
         public void SetVector(int id, Vector4 v) { vectors[N(id)] = v; }
         public Vector4 GetVector(string n) { return Get(vectors, n); }
-        public Vector4 GetVector(int id) { return Get(vectors, N(id)); }
         public void SetTexture(string n, Texture t) { textures[n] = t; }
         public void SetTexture(int id, Texture t) { textures[N(id)] = t; }
         public Texture GetTexture(string n) { return Get(textures, n); }
@@ -65,12 +63,7 @@ namespace UnityEngine
     {
         public virtual int width { get; set; }
         public virtual int height { get; set; }
-        public FilterMode filterMode { get; set; }
-        public TextureWrapMode wrapMode { get; set; }
     }
-
-    public enum FilterMode { Point, Bilinear, Trilinear }
-    public enum TextureWrapMode { Repeat, Clamp, Mirror, MirrorOnce }
 
     public class Texture2D : Texture
     {
@@ -82,27 +75,12 @@ namespace UnityEngine
         }
         public void SetPixel(int x, int y, Color c) { if (x >= 0 && y >= 0 && x < width && y < height) pixels[y * width + x] = c; }
         public Color GetPixel(int x, int y) { return pixels[Mathf.Clamp(y, 0, height - 1) * width + Mathf.Clamp(x, 0, width - 1)]; }
-        public void SetPixels(Color[] colors) { Array.Copy(colors, pixels, Math.Min(colors.Length, pixels.Length)); }
-        public Color[] GetPixels() { return (Color[])pixels.Clone(); }
         public void Apply() { }
     }
 
     public class Sprite : Object
     {
         public Texture2D texture { get; set; }
-        public Rect rect { get; set; }
-        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) { return new Sprite { texture = texture, rect = rect, name = texture == null ? "" : texture.name }; }
-    }
-
-    public class Mesh : Object
-    {
-        public Bounds bounds { get; set; } = new Bounds(Vector3.zero, Vector3.one);
-    }
-
-    public class MeshFilter : Component
-    {
-        public Mesh mesh { get; set; }
-        public Mesh sharedMesh { get { return mesh; } set { mesh = value; } }
     }
 
     public class Renderer : Component
@@ -120,37 +98,18 @@ namespace UnityEngine
             }
             set { shared = value; instance = value; }
         }
-        public Bounds bounds { get { return new Bounds(transform.position, transform.lossyScale); } }
-        public bool isVisible { get { return enabled && gameObject.activeInHierarchy; } }
     }
 
     public class MeshRenderer : Renderer { }
-    public class SpriteRenderer : Renderer
-    {
-        public Sprite sprite { get; set; }
-        public Color color { get; set; } = Color.white;
-    }
 
     public class TrailRenderer : Renderer
     {
         public float time { get; set; } = 5f;
-        public bool emitting { get; set; } = true;
         public void Clear() { }
     }
 
-    public class LineRenderer : Renderer
-    {
-        Vector3[] points = new Vector3[0];
-        public int positionCount { get { return points.Length; } set { Array.Resize(ref points, value); } }
-        public void SetPosition(int i, Vector3 p) { points[i] = p; }
-        public Vector3 GetPosition(int i) { return points[i]; }
-    }
-
-    public enum LightType { Spot, Directional, Point, Area }
-
     public class Light : Behaviour
     {
-        public LightType type { get; set; } = LightType.Point;
         public float intensity { get; set; } = 1f;
         public float range { get; set; } = 10f;
         public Color color { get; set; } = Color.white;
@@ -161,8 +120,6 @@ namespace UnityEngine
     {
         public GradientColorKey[] colorKeys = { new GradientColorKey(Color.white, 0f), new GradientColorKey(Color.white, 1f) };
         public GradientAlphaKey[] alphaKeys = { new GradientAlphaKey(1f, 0f), new GradientAlphaKey(1f, 1f) };
-
-        public void SetKeys(GradientColorKey[] colors, GradientAlphaKey[] alphas) { colorKeys = colors; alphaKeys = alphas; }
         public Color Evaluate(float time)
         {
             Color c = Interp(colorKeys, time, k => k.time, k => k.color, Color.Lerp, Color.white);
@@ -211,8 +168,6 @@ namespace UnityEngine
         public Keyframe[] keys;
         public AnimationCurve() { keys = new Keyframe[0]; }
         public AnimationCurve(params Keyframe[] keys) { this.keys = keys; }
-        public static AnimationCurve Linear(float t0, float v0, float t1, float v1) { return new AnimationCurve(new Keyframe(t0, v0), new Keyframe(t1, v1)); }
-        public static AnimationCurve EaseInOut(float t0, float v0, float t1, float v1) { return Linear(t0, v0, t1, v1); }
         public float Evaluate(float t)
         {
             if (keys == null || keys.Length == 0) return 0f;
@@ -231,13 +186,10 @@ namespace UnityEngine
 
     public class ParticleSystem : Component
     {
-        bool emitting = true, playing = true;
-        public bool isPlaying { get { return playing; } }
-        public bool isEmitting { get { return playing && emitting; } }
+        bool emitting = true;
+        public bool isPlaying { get; private set; } = true;
         public EmissionModule emission { get { return new EmissionModule(this); } }
-        public void Play() { playing = true; }
-        public void Stop() { playing = false; }
-        public void Clear() { }
+        public void Stop() { isPlaying = false; }
 
         public struct EmissionModule
         {
@@ -247,52 +199,24 @@ namespace UnityEngine
         }
     }
 
-    public class AudioClip : Object
-    {
-        public float length { get; set; }
-    }
+    public class AudioClip : Object { }
 
     public class AudioSource : Behaviour
     {
-        public AudioClip clip { get; set; }
         public float volume { get; set; } = 1f;
-        public float pitch { get; set; } = 1f;
-        public bool loop { get; set; }
-        public bool isPlaying { get; private set; }
-        public void Play() { isPlaying = true; }
-        public void Stop() { isPlaying = false; }
-        public void PlayOneShot(AudioClip c) { }
-        public void PlayOneShot(AudioClip c, float volumeScale) { }
+        public void PlayOneShot(AudioClip clip) { }
+        public void PlayOneShot(AudioClip clip, float volumeScale) { }
     }
 
-    public class Animator : Behaviour
-    {
-        [NonSerialized] internal Dictionary<string, object> parameters = new Dictionary<string, object>();
-        public float speed { get; set; } = 1f;
-        public void SetTrigger(string name) { parameters[name] = true; }
-        public void ResetTrigger(string name) { parameters.Remove(name); }
-        public void SetBool(string name, bool v) { parameters[name] = v; }
-        public bool GetBool(string name) { return parameters.TryGetValue(name, out object v) && v is bool b && b; }
-        public void SetFloat(string name, float v) { parameters[name] = v; }
-        public void SetInteger(string name, int v) { parameters[name] = v; }
-        public void Play(string stateName) { parameters["state"] = stateName; }
-    }
-
-    public enum RenderMode { ScreenSpaceOverlay, ScreenSpaceCamera, WorldSpace }
+    public class Animator : Behaviour { }
 
     public class Canvas : Behaviour
     {
-        public RenderMode renderMode { get; set; }
-        public Camera worldCamera { get; set; }
-        public int sortingOrder { get; set; }
-        public float scaleFactor { get; set; } = 1f;
     }
 
     public class CanvasGroup : Behaviour
     {
         public float alpha { get; set; } = 1f;
         public bool interactable { get; set; } = true;
-        public bool blocksRaycasts { get; set; } = true;
-        public bool ignoreParentGroups { get; set; }
     }
 }

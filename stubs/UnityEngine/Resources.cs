@@ -31,7 +31,7 @@ namespace UnityEngine
             string file = Path.Combine(Root, path + ".json");
             if (typeof(ScriptableObject).IsAssignableFrom(type) && !type.IsAbstract)
                 return File.Exists(file) ? Read(path, file, type) : null;
-            if (type == typeof(Object) || type.IsAbstract) return null;
+            if (type == typeof(Object) || type.IsAbstract || type == typeof(GameObject) || typeof(Component).IsAssignableFrom(type)) return null;
             o = type == typeof(Texture2D) ? new Texture2D(1, 1) : type == typeof(Material) ? new Material((Shader)null) : (Object)Activator.CreateInstance(type, true);
             o.name = Path.GetFileName(path);
             loaded[path] = o;
