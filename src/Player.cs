@@ -70,6 +70,71 @@ public class Player : Manager<Player>, ISaveable<PlayerData>
         }
     }
 
+    private Interactable focus;
+
+    /// <summary>
+    /// The player's controls: flight while in game (W/S thrust, A/D turn, LeftShift turbo, H held
+    /// charges the hop and letting go executes it), the interaction focus with X, and the camera's
+    /// zoom (mouse wheel) and map mode (M).
+    /// </summary>
+    void Update()
+    {
+        if (GameManager.Context != GameManager.GameContext.IN_GAME)
+        {
+            return;
+        }
+        if (playerShip != null)
+        {
+            EngineSystem engines = playerShip.Engines;
+            engines.ThrustImpulse = (Input.GetKey(KeyCode.W) ? 1 : 0) - (Input.GetKey(KeyCode.S) ? 1 : 0);
+            engines.TurnImpulse = (Input.GetKey(KeyCode.D) ? 1 : 0) - (Input.GetKey(KeyCode.A) ? 1 : 0);
+            engines.TurboOn = Input.GetKey(KeyCode.LeftShift);
+            if (Input.GetKeyDown(KeyCode.H))
+            {
+                engines.StartHopper();
+            }
+            else if (engines.HopperCharging && !Input.GetKey(KeyCode.H))
+            {
+                engines.ExecuteHop();
+            }
+        }
+
+        Interactable best = null;
+        foreach (Interactable interactable in FindObjectsOfType<Interactable>())
+        {
+            if (interactable.enabled && interactable.InteractPriority > 0 && (best == null || interactable.InteractPriority > best.InteractPriority))
+            {
+                best = interactable;
+            }
+        }
+        if (focus != null && focus != best)
+        {
+            focus.HasFocus = false;
+        }
+        focus = best;
+        if (focus != null)
+        {
+            focus.SetAsFocus();
+            if (Input.GetKeyDown(KeyCode.X))
+            {
+                focus.Interact();
+            }
+        }
+        else
+        {
+            UIManager.Instance.interactionPrompt.SetText("", "");
+        }
+
+        if (Input.mouseScrollDelta.y != 0)
+        {
+            cameraController.Zoom(Input.mouseScrollDelta.y);
+        }
+        if (Input.GetKeyDown(KeyCode.M))
+        {
+            cameraController.IsMapMode = !cameraController.IsMapMode;
+        }
+    }
+
     public PlayerData GetSaveData()
     {
         var data = new PlayerData();

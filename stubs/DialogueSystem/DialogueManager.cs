@@ -1,5 +1,4 @@
 // Stand-in for PixelCrushers.DialogueSystem.DialogueManager (Dialogue System): runs one conversation at a time on the chosen UI.
-using System.Collections.Generic;
 using System.Linq;
 using System.Text.RegularExpressions;
 using UnityEngine;
