@@ -122,15 +122,35 @@ public static class Program
     }
 
     /// <summary>
+    /// A text shows when it has any, and no canvas group above it is faded out.
+    /// </summary>
+    static bool Shows(Behaviour text, string value)
+    {
+        if (!text.enabled || string.IsNullOrEmpty(value))
+        {
+            return false;
+        }
+        for (Transform t = text.transform; t != null; t = t.parent)
+        {
+            CanvasGroup group = t.GetComponent<CanvasGroup>();
+            if (group != null && group.alpha <= 0)
+            {
+                return false;
+            }
+        }
+        return true;
+    }
+
+    /// <summary>
     /// The stand-in for the screen: the texts that show, then where each persistent object is.
     /// </summary>
     static void Screen()
     {
-        foreach (Text text in UnityEngine.Object.FindObjectsOfType<Text>().Where(t => t.enabled && !string.IsNullOrEmpty(t.text)))
+        foreach (Text text in UnityEngine.Object.FindObjectsOfType<Text>().Where(t => Shows(t, t.text)))
         {
             Console.WriteLine(text.name + ": " + text.text);
         }
-        foreach (TextMeshProUGUI text in UnityEngine.Object.FindObjectsOfType<TextMeshProUGUI>().Where(t => t.enabled && !string.IsNullOrEmpty(t.text)))
+        foreach (TextMeshProUGUI text in UnityEngine.Object.FindObjectsOfType<TextMeshProUGUI>().Where(t => Shows(t, t.text)))
         {
             Console.WriteLine(text.name + ": " + text.text);
         }
