@@ -29,7 +29,7 @@ public class Fighter : MonoBehaviour
 
     void Update()
     {
-        if (target == null)
+        if (target == null || target.Bridge == null)
         {
             health.Kill();
             return;

@@ -37,11 +37,12 @@ public class InteractionManager : Manager<InteractionManager>, ISaveable<List<In
 		DialogueLua.SetVariable("playerName", Player.Instance.playerName);
 		DialogueLua.SetVariable("shipName", Player.Instance.shipName);
 		// A first visit creates its record here, so it is saved even if the script never sets a
-		// flag; its id field is not filled in here.
+		// flag.
 		if (Instance.interactionLookUp.ContainsKey(interactionId)) {
 			Instance.currentInteraction = Instance.interactionLookUp[interactionId];
 		} else {
 			Instance.currentInteraction = new InteractionData();
+			Instance.currentInteraction.id = interactionId;
 			Instance.interactionLookUp[interactionId] = Instance.currentInteraction;
 		}
 		// Lua sees the counts from before this visit, because they only change in EndInteraction;

@@ -33,7 +33,7 @@ public class ModuleDestruction : MonoBehaviour {
 		if (timer > shatterDelay) {
 
 			// Shatter modules
-			foreach (Transform child in transform) {
+			foreach (Transform child in GetComponentsInChildren<Transform>()) {
 				ShipModule module = child.GetComponent<ShipModule>();
 				if (module != null) {
 					// Each child module gets its own pooled shatter carrying the group's velocity,

@@ -192,6 +192,15 @@ public class Ship : PersistentObject
         if (dead == Bridge)
         {
             BreakOff(new List<ShipModule>(modules.Values), dead.transform.position);
+            ShipDropTable dropTable = GetComponent<ShipDropTable>();
+            if (dropTable != null)
+            {
+                Drop drop = dropTable.SelectDrop();
+                if (drop != null)
+                {
+                    Instantiate(drop, Position, Quaternion.identity, GameManager.Instance.transients);
+                }
+            }
             GameEventManager.ShipKilled(this);
             Remove();
             return;

@@ -76,9 +76,10 @@ public class ShipCommodities : MonoBehaviour, IPersistentComponent, ISaveable<Sy
 		}
 	}
 	/// <summary>
-	/// Starting resources overwrite by key, so a later duplicate entry wins.
+	/// Starting resources overwrite by key, so a later duplicate entry wins. They are applied on
+	/// Awake, before a loaded ship's saved commodities.
 	/// </summary>
-	void Start () {
+	void Awake () {
 		if (startingResources != null ) {
 			foreach ( CommodityQuantity q in startingResources) {
 				resources [q.commodity] = q.quantity;

@@ -3,7 +3,7 @@ using UnityEngine;
 
 /// <summary>
 /// Shrinks its object away over minLife seconds, then restores the scale (pooled objects are
-/// reused), removes itself and calls OnRemoveComplete.
+/// reused), removes itself and calls OnRemoveComplete, or destroys the object when that is not set.
 /// </summary>
 public class SmoothRemove : MonoBehaviour
 {
@@ -26,7 +26,14 @@ public class SmoothRemove : MonoBehaviour
         {
             transform.localScale = startScale;
             Destroy(this);
-            OnRemoveComplete();
+            if (OnRemoveComplete != null)
+            {
+                OnRemoveComplete();
+            }
+            else
+            {
+                Destroy(gameObject);
+            }
         }
     }
 }

@@ -14,9 +14,16 @@ public class UIManager : Manager<UIManager>
     public Canvas mapCanvas;
     public StationUI stationScreen;
     public SurveyPanel surveyPanel;
+    public CrewMessagePanel crewMessagePanel;
     public Dictionary<Commodity, Sprite> commoditySprites = new Dictionary<Commodity, Sprite>();
 
-    public static CrewMessage CrewMessage { get; set; }
+    /// <summary>
+    /// Setting a message shows it on the crew message panel for its duration.
+    /// </summary>
+    public static CrewMessage CrewMessage
+    {
+        set { Instance.crewMessagePanel.Show(value); }
+    }
 
     public static bool ShowHUD
     {

@@ -21,10 +21,13 @@ public static partial class Scene
     public static UIManager Ui;
 
     static List<GameObject> roots;
+    static GameWorld world;
+    static List<GameObject> saved;
 
     public static void Build()
     {
         roots = new List<GameObject>();
+        saved = new List<GameObject>();
         GameObject prefabs = new GameObject("Prefabs");
         prefabs.SetActive(false);
         Prefabs = prefabs.transform;
@@ -41,6 +44,10 @@ public static partial class Scene
         BuildCombat();
         BuildStation();
         BuildEdgedar();
+        foreach (GameObject persistent in saved)
+        {
+            world.prefabs.Add(Object.Instantiate(persistent, Prefabs).GetComponent<PersistentObject>());
+        }
 
         EngineLoop.Load(roots.ToArray());
         Player.PlayerShip = PlayerShip;
@@ -121,6 +128,17 @@ public static partial class Scene
         throw new System.MissingFieldException(target.GetType().Name, field);
     }
 
+    /// <summary>
+    /// Marks a persistent of the scene (with its persistentId and prefabName) as one a save can
+    /// hold: once the scene is built, a copy of it goes under Prefabs and into GameWorld's prefab
+    /// list, from which a loaded game recreates it. Each kind of persistent needs its own
+    /// prefabName.
+    /// </summary>
+    public static void SavePrefab(GameObject persistent)
+    {
+        saved.Add(persistent);
+    }
+
     public static GameSector Sector(string universe, int x, int y)
     {
         GameSector sector = Root<GameSector>("Sector " + universe + " " + x + "," + y);
@@ -131,8 +149,10 @@ public static partial class Scene
 
     static void BuildManagers()
     {
-        Root<GameManager>("GameManager").transients = Root("Transients").transform;
-        Root<GameWorld>("GameWorld");
+        GameManager game = Root<GameManager>("GameManager");
+        game.transients = Root("Transients").transform;
+        game.gameStartDate = new GameManager.Date { year = 2250, month = 1, day = 1 };
+        world = Root<GameWorld>("GameWorld");
         Ui = Root<UIManager>("UIManager");
         Root<TechnologyManager>("TechnologyManager");
         Root<TeamManager>("TeamManager");
@@ -163,6 +183,9 @@ public static partial class Scene
         Ui.hud = hud;
         DevUtil dev = Root<DevUtil>("DevUtil");
         dev.fpsDisplay = UI<Text>("FPS Text", Hud);
+        Ui.interactionPrompt = UI<InteractionPrompt>("Interaction Prompt", Hud);
+        Ui.interactionPrompt.title = UI<Text>("Prompt Title", Ui.interactionPrompt.transform);
+        Ui.interactionPrompt.action = UI<Text>("Prompt Action", Ui.interactionPrompt.transform);
 
         GameObject map = Root("Map Canvas");
         map.AddComponent<RectTransform>().sizeDelta = new Vector2(1920, 1080);
