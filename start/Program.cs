@@ -94,11 +94,20 @@ public static class Program
         return (KeyCode)Enum.Parse(typeof(KeyCode), name, true);
     }
 
+    /// <summary>
+    /// Runs frames at the pace a player runs them, so the real clock keeps up with the frames.
+    /// </summary>
     static void Wait(float seconds)
     {
+        System.Diagnostics.Stopwatch clock = System.Diagnostics.Stopwatch.StartNew();
         for (float t = 0; t < seconds - 0.0001f; t += FRAME)
         {
             EngineLoop.Step(FRAME);
+            int ahead = (int)((t + FRAME) * 1000 - clock.ElapsedMilliseconds);
+            if (ahead > 0)
+            {
+                System.Threading.Thread.Sleep(ahead);
+            }
         }
     }
 
@@ -106,7 +115,7 @@ public static class Program
     {
         foreach (Button button in UnityEngine.Object.FindObjectsOfType<Button>())
         {
-            if (!button.interactable)
+            if (!button.interactable || !Shows(button, label, true))
             {
                 continue;
             }
@@ -122,9 +131,10 @@ public static class Program
     }
 
     /// <summary>
-    /// A text shows when it has any, and no canvas group above it is faded out.
+    /// A text shows when it has any, and no canvas group above it is faded out; a button can be
+    /// clicked when no canvas group above it is locked.
     /// </summary>
-    static bool Shows(Behaviour text, string value)
+    static bool Shows(Behaviour text, string value, bool clickable = false)
     {
         if (!text.enabled || string.IsNullOrEmpty(value))
         {
@@ -133,7 +143,7 @@ public static class Program
         for (Transform t = text.transform; t != null; t = t.parent)
         {
             CanvasGroup group = t.GetComponent<CanvasGroup>();
-            if (group != null && group.alpha <= 0)
+            if (group != null && (clickable ? !group.interactable : group.alpha <= 0))
             {
                 return false;
             }

@@ -30,37 +30,22 @@ public static partial class Scene
         Nexus.gameObject.AddComponent<Visible>();
         SavePrefab(Nexus.gameObject);
 
-        RaiderShip = MakeShip("Raider", HomeSector.transform, TeamId.RAIDER, new Vector3(0, 0, 1100),
-            typeof(CommandModule), typeof(TurretModule), typeof(TurretModule), typeof(MissileModule),
-            typeof(FighterModule), typeof(EngineModule), typeof(EngineModule));
+        RaiderShip = MakeShip("Raider", HomeSector.transform, TeamId.RAIDER, new Vector3(0, 0, 1100), typeof(CommandModule));
         RaiderShip.GetComponent<ShipStats>().baseValues[Stat.ENERGY_PRODUCTION_100] = 1500;
         RaiderShip.GetComponent<ShipCommodities>().startingResources.Add(new CommodityQuantity(Commodity.MISSILES, 2));
-        foreach (Transform child in RaiderShip.moduleContainer)
+        foreach (int side in new[] { 1, -1 })
         {
-            TurretModule turret = child.GetComponent<TurretModule>();
-            if (turret != null)
-            {
-                turret.projectilePrefab = projectile;
-                turret.threat = 5;
-            }
-            MissileModule launcher = child.GetComponent<MissileModule>();
-            if (launcher != null)
-            {
-                launcher.missilePrefab = missile;
-                launcher.threat = 10;
-            }
-            FighterModule bay = child.GetComponent<FighterModule>();
-            if (bay != null)
-            {
-                bay.fighterPrefab = fighter;
-                bay.threat = 10;
-            }
-            EngineModule engine = child.GetComponent<EngineModule>();
-            if (engine != null)
-            {
-                engine.thrust = 150;
-            }
+            TurretModule turret = AddModule<TurretModule>(RaiderShip, side, 0);
+            turret.projectilePrefab = projectile;
+            turret.threat = 5;
+            AddModule<EngineModule>(RaiderShip, side, -1).thrust = 150;
         }
+        MissileModule launcher = AddModule<MissileModule>(RaiderShip, 0, 1);
+        launcher.missilePrefab = missile;
+        launcher.threat = 10;
+        FighterModule bay = AddModule<FighterModule>(RaiderShip, 0, -1);
+        bay.fighterPrefab = fighter;
+        bay.threat = 10;
         ShipAI raider = RaiderShip.gameObject.AddComponent<ShipAI>();
         raider.homesickFactor = 0.25f;
         raider.topSpeed = 30f;
@@ -68,13 +53,11 @@ public static partial class Scene
 
         // The player's missile launcher is its one weapon, so it is what the raider's turrets see
         // as a threat.
-        foreach (Transform child in PlayerShip.moduleContainer)
+        PlayerShip.GetComponentInChildren<MissileModule>(true).threat = 10;
+        // The alien's AI flies it at the player's engine thrust.
+        foreach (EngineModule engine in AlienShip.GetComponentsInChildren<EngineModule>(true))
         {
-            MissileModule launcher = child.GetComponent<MissileModule>();
-            if (launcher != null)
-            {
-                launcher.threat = 10;
-            }
+            engine.thrust = 150;
         }
         AlienShip.gameObject.AddComponent<ShipAI>();
     }

@@ -18,9 +18,8 @@ public static partial class Scene
     public static ModuleDestruction DestructionPrefab;
     public static HopTransition HopPrefab;
 
-    static readonly HexCoordinates[] ring =
+    static readonly HexCoordinates[] moduleRing =
     {
-        new HexCoordinates(0, 0, 0),
         new HexCoordinates(1, -1, 0),
         new HexCoordinates(1, 0, -1),
         new HexCoordinates(0, 1, -1),
@@ -82,7 +81,8 @@ public static partial class Scene
 
     /// <summary>
     /// A ship with base stats, its systems and, when types are given, one module of each: the
-    /// first at the origin (the core), the next six around it. More modules go on with AddModule.
+    /// first at the origin (the core), the next six around it, then outward along the same six
+    /// lines. Other layouts go on with AddModule.
     /// </summary>
     public static Ship MakeShip(string name, Transform parent, TeamId team, Vector3 position, params Type[] modules)
     {
@@ -128,8 +128,13 @@ public static partial class Scene
 
         for (int i = 0; i < modules.Length; i++)
         {
-            HexCoordinates at = ring[i % ring.Length];
-            at = new HexCoordinates(at.cubicX * (1 + i / ring.Length), at.cubicY * (1 + i / ring.Length), at.cubicZ * (1 + i / ring.Length));
+            HexCoordinates at = HexCoordinates.Origin;
+            if (i > 0)
+            {
+                HexCoordinates step = moduleRing[(i - 1) % moduleRing.Length];
+                int reach = 1 + (i - 1) / moduleRing.Length;
+                at = new HexCoordinates(step.cubicX * reach, step.cubicY * reach, step.cubicZ * reach);
+            }
             AddModule(ship, modules[i], at);
         }
         return ship;

@@ -16,6 +16,10 @@ public static partial class Scene
         station.persistentId = "station_home";
         station.prefabName = "Home Station";
         station.gameObject.AddComponent<DockingStation>().stationName = "Meridian Station";
+        station.gameObject.AddComponent<Rigidbody>();
+        RotatingStation rotating = station.gameObject.AddComponent<RotatingStation>();
+        rotating.orbitted = HomeStar;
+        rotating.rotationForce = 0.2f;
         SavePrefab(station.gameObject);
 
         Shipbuilder shipbuilder = RootOf<Shipbuilder>();

@@ -72,7 +72,7 @@ namespace UnityEngine
             if (angle < 1e-6f) return td * mag;
             float step = Math.Min(1f, maxRadiansDelta / angle);
             Vector3 axis = Cross(cd, td);
-            if (axis.sqrMagnitude < 1e-12f) axis = Cross(cd, Math.Abs(cd.x) < 0.9f ? right : up);
+            if (axis.sqrMagnitude < 1e-10f) axis = Cross(cd, Math.Abs(cd.x) < 0.9f ? right : up);
             Vector3 dir = Quaternion.AngleAxis(angle * step * Mathf.Rad2Deg, axis) * cd;
             return dir.normalized * mag;
         }
