@@ -59,7 +59,7 @@ public static partial class Scene
 
     static T PlaceDrop<T>(T prefab, string name, Vector3 position) where T : Drop
     {
-        T drop = Object.Instantiate(prefab, HomeSector.transform);
+        T drop = Object.Instantiate(prefab, RootOf<GameManager>().transients);
         drop.name = name;
         drop.transform.position = position;
         return drop;

@@ -59,7 +59,8 @@ public static partial class Scene
         {
             engine.thrust = 150;
         }
-        AlienShip.gameObject.AddComponent<ShipAI>();
+        // It patrols slowly, so it stays near where the player meets it.
+        AlienShip.gameObject.AddComponent<ShipAI>().topSpeed = 5f;
     }
 
     static GameObject ProjectilePrefab()

@@ -55,6 +55,7 @@ public static partial class Scene
         HopPrefab = Prefab("Hop Transition").AddComponent<HopTransition>();
 
         HomeStar = Child<Star>("Sun", HomeSector.transform);
+        HomeStar.transform.position = new Vector3(600, 0, -150);
         HomeStar.persistentId = "star_home";
         HomeStar.prefabName = "Star";
         HomeStar.planetLight = Child<Light>("Sun Light", HomeStar.transform);

@@ -95,12 +95,13 @@ public class CargoTests
         {
             Assert.Null(empty.GetComponent<ShipDropTable>().SelectDrop());
         }
+        int before = GameManager.Instance.transients.GetComponentsInChildren<ResourceDrop>().Length;
         full.Bridge.Health.Kill();
         empty.Bridge.Health.Kill();
         Game.Run(0.1f);
         ResourceDrop[] drops = GameManager.Instance.transients.GetComponentsInChildren<ResourceDrop>();
-        Assert.Single(drops);
-        Assert.Equal(new Vector3(1500, 0, -1500), drops[0].transform.position);
+        Assert.Equal(before + 1, drops.Length);
+        Assert.Equal(new Vector3(1500, 0, -1500), drops[drops.Length - 1].transform.position);
     }
 
     [Fact]

@@ -193,14 +193,17 @@ public class PlanetTests
     {
         StartAtTerra();
         Material air = Scene.Terra.atmosphereRenderer.material;
+        Vector3 star = Scene.HomeStar.transform.position;
+        Scene.Terra.transform.position = star + new Vector3(0, 0, 190);
+        Scene.Terra.FindStar();
         Color near = air.GetColor("_Color");
         Assert.Equal(Color.Lerp(new Color(0.4f, 0.6f, 1f, 1f), Color.black, 190f / 2000f), near);
 
-        Scene.Terra.transform.position = new Vector3(0, 0, 1000);
+        Scene.Terra.transform.position = star + new Vector3(0, 0, 1000);
         Scene.Terra.FindStar();
         Color far = air.GetColor("_Color");
         Assert.True(far.b < near.b && far.b > 0f);
-        Scene.Terra.transform.position = new Vector3(0, 0, 2500);
+        Scene.Terra.transform.position = star + new Vector3(0, 0, 2500);
         Scene.Terra.FindStar();
         Assert.Equal(Color.black, air.GetColor("_Color"));
         Assert.Equal(Color.black, air.GetColor("_InnerRingColor"));

@@ -34,12 +34,14 @@ public class ShipTests
     public void ReactorProducesAddsSolarByDistanceAndKeepsOverdraw()
     {
         Ship ship = StartShip();
+        Vector3 star = Scene.HomeStar.transform.position;
+        ship.transform.position = star + new Vector3(0, 0, -150);
         ship.Reactor._energy = 0f;
         Game.Run(1f);
         // 5 per second from the reactor, and half of 10 from the star 150 away.
         Assert.InRange(ship.Reactor.Energy, 9.5f, 10.5f);
 
-        ship.transform.position = new Vector3(0, 0, -400);
+        ship.transform.position = star + new Vector3(0, 0, -400);
         ship.Reactor._energy = 0f;
         Game.Run(1f);
         Assert.InRange(ship.Reactor.Energy, 4.8f, 5.2f);
