@@ -50,28 +50,37 @@ public static partial class Scene
         panel.dialogueTitle = UI<TextMeshProUGUI>("Dialogue Title", go.transform, 700);
         panel.resourceContainer = UI("Dialogue Resources", go.transform, 700).GetComponent<RectTransform>();
 
-        Teletype teletype = UI<TextMeshProUGUI>("NPC Line", go.transform, 700, 120).gameObject.AddComponent<Teletype>();
-        teletype.caretColor = Color.white;
-        DialogueContinueButton next = UI<DialogueContinueButton>("Continue", go.transform);
-        next.gameObject.AddComponent<Button>().onClick.AddListener(next.OnClick);
-        UI<TextMeshProUGUI>("Continue Label", next.transform).text = "Continue";
+        panel.uiControls = DialogueControls(go.transform, "", "NPC Line");
+        go.SetActive(false);
+        return panel;
+    }
 
-        DialogueResponseButton response = UI<DialogueResponseButton>("Response Button", Prefabs, 700);
+    /// <summary>
+    /// The controls the dialogue and survey panels share: the teletyped NPC line, the continue
+    /// button wired to its OnClick, and the response menu with its button prefab.
+    /// </summary>
+    static DialogueUIControls DialogueControls(Transform panel, string prefix, string line)
+    {
+        Teletype teletype = UI<TextMeshProUGUI>(line, panel, 700, 120).gameObject.AddComponent<Teletype>();
+        teletype.caretColor = Color.white;
+        DialogueContinueButton next = UI<DialogueContinueButton>(prefix + "Continue", panel);
+        next.gameObject.AddComponent<Button>().onClick.AddListener(next.OnClick);
+        UI<TextMeshProUGUI>(prefix + "Continue Label", next.transform).text = "Continue";
+
+        DialogueResponseButton response = UI<DialogueResponseButton>(prefix + "Response Button", Prefabs, 700);
         response.gameObject.AddComponent<Button>();
         response.gameObject.AddComponent<ResponseClick>();
-        response.buttonLabel = UI<TextMeshProUGUI>("Response Label", response.transform, 700);
+        response.buttonLabel = UI<TextMeshProUGUI>(prefix + "Response Label", response.transform, 700);
 
-        panel.uiControls = new DialogueUIControls
+        return new DialogueUIControls
         {
             npcSubtitles = new DialogueSubtitle { teletype = teletype, continueButton = next },
             responseMenu = new DialogueResponseMenu
             {
                 responseButtonPrefab = response,
-                responseContainer = UI<CanvasFader>("Responses", go.transform, 700, 200),
+                responseContainer = UI<CanvasFader>(prefix + "Responses", panel, 700, 200),
             },
         };
-        go.SetActive(false);
-        return panel;
     }
 
     /// <summary>

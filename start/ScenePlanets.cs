@@ -142,26 +142,7 @@ public static partial class Scene
         panel.anomalyImage.material = new Material(Shader.Find("Anomaly Image"));
         panel.resourceContainer = UI("Survey Resources", go.transform, 700).GetComponent<RectTransform>();
 
-        Teletype teletype = UI<TextMeshProUGUI>("Survey Line", go.transform, 700, 120).gameObject.AddComponent<Teletype>();
-        teletype.caretColor = Color.white;
-        DialogueContinueButton next = UI<DialogueContinueButton>("Survey Continue", go.transform);
-        next.gameObject.AddComponent<Button>().onClick.AddListener(next.OnClick);
-        UI<TextMeshProUGUI>("Survey Continue Label", next.transform).text = "Continue";
-
-        DialogueResponseButton response = UI<DialogueResponseButton>("Survey Response", Prefabs, 700);
-        response.gameObject.AddComponent<Button>();
-        response.gameObject.AddComponent<ResponseClick>();
-        response.buttonLabel = UI<TextMeshProUGUI>("Survey Response Label", response.transform, 700);
-
-        panel.uiControls = new DialogueUIControls
-        {
-            npcSubtitles = new DialogueSubtitle { teletype = teletype, continueButton = next },
-            responseMenu = new DialogueResponseMenu
-            {
-                responseButtonPrefab = response,
-                responseContainer = UI<CanvasFader>("Survey Responses", go.transform, 700, 200),
-            },
-        };
+        panel.uiControls = DialogueControls(go.transform, "Survey ", "Survey Line");
         return panel;
     }
 }
