@@ -9,7 +9,7 @@ public class Shipbuilder : Manager<Shipbuilder>
     /// <summary>
     /// Cube steps to the six adjacent hexes, as in HexGrid.
     /// </summary>
-    private static readonly HexCoordinates[] neighborDirs = new HexCoordinates[]
+    public static readonly HexCoordinates[] neighborDirs = new HexCoordinates[]
     {
         new HexCoordinates(1, -1, 0),
         new HexCoordinates(1, 0, -1),

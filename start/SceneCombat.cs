@@ -84,16 +84,8 @@ public static partial class Scene
 
     static GameObject MissilePrefab(GameObject blast)
     {
-        GameObject go = Prefab("Missile");
-        go.layer = LayerMask.NameToLayer("Missile");
+        GameObject go = Craft("Missile", "Missile");
         go.AddComponent<PooledObject>();
-        go.AddComponent<Owner>();
-        go.AddComponent<Visible>();
-        go.AddComponent<Rigidbody>();
-        go.AddComponent<SphereCollider>().radius = 1f;
-        Health health = go.AddComponent<Health>();
-        health.maxHitPoints = 10;
-        health.hitPoints = 10;
         Drone drone = go.AddComponent<Drone>();
         drone.speed = 80f;
         drone.turnRate = 120f;
@@ -105,8 +97,18 @@ public static partial class Scene
 
     static Fighter FighterPrefab()
     {
-        GameObject go = Prefab("Fighter");
-        go.layer = LayerMask.NameToLayer("Ship");
+        GameObject go = Craft("Fighter", "Ship");
+        go.AddComponent<Drone>().speed = 40f;
+        return go.AddComponent<Fighter>();
+    }
+
+    /// <summary>
+    /// A small craft prefab that can be seen, hit and flown: owner, body, collider and 10 hit points.
+    /// </summary>
+    static GameObject Craft(string name, string layer)
+    {
+        GameObject go = Prefab(name);
+        go.layer = LayerMask.NameToLayer(layer);
         go.AddComponent<Owner>();
         go.AddComponent<Visible>();
         go.AddComponent<Rigidbody>();
@@ -114,8 +116,7 @@ public static partial class Scene
         Health health = go.AddComponent<Health>();
         health.maxHitPoints = 10;
         health.hitPoints = 10;
-        go.AddComponent<Drone>().speed = 40f;
-        return go.AddComponent<Fighter>();
+        return go;
     }
 
     static AIVisualizer VisualizerPrefab()

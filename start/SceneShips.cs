@@ -18,16 +18,6 @@ public static partial class Scene
     public static ModuleDestruction DestructionPrefab;
     public static HopTransition HopPrefab;
 
-    static readonly HexCoordinates[] moduleRing =
-    {
-        new HexCoordinates(1, -1, 0),
-        new HexCoordinates(1, 0, -1),
-        new HexCoordinates(0, 1, -1),
-        new HexCoordinates(-1, 1, 0),
-        new HexCoordinates(-1, 0, 1),
-        new HexCoordinates(0, -1, 1),
-    };
-
     static partial void BuildShips()
     {
         SoundManager sound = RootOf<SoundManager>();
@@ -132,8 +122,8 @@ public static partial class Scene
             HexCoordinates at = HexCoordinates.Origin;
             if (i > 0)
             {
-                HexCoordinates step = moduleRing[(i - 1) % moduleRing.Length];
-                int reach = 1 + (i - 1) / moduleRing.Length;
+                HexCoordinates step = Shipbuilder.neighborDirs[(i - 1) % Shipbuilder.neighborDirs.Length];
+                int reach = 1 + (i - 1) / Shipbuilder.neighborDirs.Length;
                 at = new HexCoordinates(step.cubicX * reach, step.cubicY * reach, step.cubicZ * reach);
             }
             AddModule(ship, modules[i], at);
