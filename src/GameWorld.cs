@@ -33,6 +33,10 @@ public class GameWorld : Manager<GameWorld>
         set
         {
             GameSector sector = GetSector(GameSector.GenerateSectorId(value.universe, value.sectorX, value.sectorY));
+            if (sector == null)
+            {
+                sector = Instance.AddSector(value.universe, value.sectorX, value.sectorY);
+            }
             Ship ship = Player.PlayerShip;
             // The ship is taken out of the old sector first, so it stays active while sectors
             // switch.
@@ -186,6 +190,19 @@ public class GameWorld : Manager<GameWorld>
         {
             sector.ClearSector();
         }
+    }
+
+    /// <summary>
+    /// The universe runs on past the scene's sectors: a place outside them gets an empty sector,
+    /// saved like the others from then on.
+    /// </summary>
+    private GameSector AddSector(string universe, int x, int y)
+    {
+        GameSector sector = new GameObject(GameSector.GenerateSectorId(universe, x, y)).AddComponent<GameSector>();
+        sector.universe = universe;
+        sector.coord = new SectorCoordinates(x, y);
+        sectors.Add(sector);
+        return sector;
     }
 
     private void ActivateSector(GameSector sector)

@@ -84,6 +84,10 @@ public class TeamManager : Manager<TeamManager>, ISaveable<TeamData>
 
     public void LoadFromData(TeamData d)
     {
-        data = d;
+        data = new TeamData();
+        foreach (KeyValuePair<TeamId, Dictionary<TeamId, float>> pair in d.dispositions)
+        {
+            data.dispositions[pair.Key] = new Dictionary<TeamId, float>(pair.Value);
+        }
     }
 }

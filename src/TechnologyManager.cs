@@ -58,6 +58,10 @@ public class TechnologyManager : Manager<TechnologyManager>, ISaveable<Technolog
 
     public void LoadFromData(TechnologyData d)
     {
-        data = d;
+        data = new TechnologyData();
+        foreach (KeyValuePair<TeamId, List<string>> pair in d.technologies)
+        {
+            data.technologies[pair.Key] = new List<string>(pair.Value);
+        }
     }
 }

@@ -134,6 +134,26 @@ public class ShipTests
     }
 
     [Fact]
+    public void AHopPastTheWestEdgeLandsInANewSector()
+    {
+        Ship ship = StartShip();
+        ship.transform.position = new Vector3(-1990, 0, 0);
+        ship.transform.rotation = Quaternion.Euler(0, -90, 0);
+        ship.Reactor._energy = 100f;
+        EngineLoop.Hold(KeyCode.H, true);
+        Game.Run(1f);
+        EngineLoop.Hold(KeyCode.H, false);
+        Game.Run(0.1f);
+        Assert.Equal("sector_home_-1_0", GameWorld.PlayerSector.SectorId);
+        Assert.Equal(GameWorld.PlayerSector, ship.Sector);
+        Assert.Null(GameManager.Transition);
+
+        EngineLoop.Hold(KeyCode.H, true);
+        Game.Run(0.5f);
+        Assert.True(ship.Engines.HopperCharging);
+    }
+
+    [Fact]
     public void ArmourBonusesGoToNeighboursWithoutPilingUp()
     {
         Ship ship = StartShip();

@@ -64,6 +64,29 @@ public class WorldTests
         Assert.NotSame(planet, loaded);
         Assert.Equal(PlanetInteractable.PlanetInteractionState.UNSURVEYED, loaded.Interactable.State);
         Assert.Equal(1234, loaded.seed);
+
+        // A save made in the second sector, with the first one inactive, loads back too.
+        Key(KeyCode.F12);
+        json = game.GetSaveJson(GameManager.QuickSave());
+        game.LoadFromData(game.GameDataFromJson(json));
+        Game.Run(0.1f);
+        Assert.Equal("sector_home_1_0", GameWorld.PlayerSector.SectorId);
+        Assert.Equal(GameWorld.PlayerSector, Player.PlayerShip.Sector);
+        Assert.Equal(42, Player.PlayerShip.Commodities.GetCurrent(Commodity.CREW));
+    }
+
+    [Fact]
+    public void AQuickLoadLeavesTheSaveAsItWas()
+    {
+        Game.Start();
+        TeamManager.SetDisposition(TeamId.ALIEN, TeamId.PLAYER, -0.5f);
+        GameManager.QuickSave();
+        GameManager.QuickLoad();
+        TeamManager.SetDisposition(TeamId.ALIEN, TeamId.PLAYER, 0.5f);
+        TechnologyManager.AddTech(Player.Team, TechnologyManager.GetTech("SHIELD_DESIGN"));
+        GameManager.QuickLoad();
+        Assert.Equal(-0.5f, TeamManager.GetDisposition(TeamId.ALIEN, TeamId.PLAYER));
+        Assert.False(TechnologyManager.Instance.GetSaveData().technologies.TryGetValue(TeamId.PLAYER, out List<string> techs) && techs.Contains("SHIELD_DESIGN"));
     }
 
     [Fact]
