@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
 using TMPro;
@@ -13,13 +14,33 @@ public static class Program
 {
     public const float FRAME = 1f / 60f;
 
+    /// <summary>
+    /// The README's form of each command; any other first word is a key.
+    /// </summary>
+    static readonly Dictionary<string, string> Forms = new Dictionary<string, string>
+    {
+        { "wait", "wait <seconds>" },
+        { "hold", "hold <key>[+<key>...] <seconds>" },
+        { "scroll", "scroll <amount>" },
+        { "click", "click <text>" },
+        { "mouse", "mouse enter|exit|down|up <object>" },
+    };
+
     public static void Main()
     {
         Start();
         string line;
         while ((line = Console.ReadLine()) != null)
         {
-            Run(line.Trim());
+            try
+            {
+                Run(line.Trim());
+            }
+            catch (Exception e) when (e is FormatException || e is ArgumentException || e is IndexOutOfRangeException)
+            {
+                string word = line.Trim().Split(' ')[0];
+                Console.WriteLine("Bad line '" + line.Trim() + "'; the form is: " + (Forms.ContainsKey(word) ? Forms[word] : "a KeyCode name, such as X or F6"));
+            }
         }
     }
 
@@ -31,6 +52,7 @@ public static class Program
         Scene.Build();
         EngineLoop.Step(FRAME);
         GameAnalytics.ApplicationStart();
+        GameAnalytics.LogNewGame(new GameStartPrefs());
         GameManager.Instance.Init();
     }
 
@@ -49,10 +71,17 @@ public static class Program
                 break;
             case "hold":
                 string[] args = rest.Split(' ', StringSplitOptions.RemoveEmptyEntries);
-                KeyCode key = Key(args[0]);
-                EngineLoop.Hold(key, true);
-                Wait(Seconds(args[1]));
-                EngineLoop.Hold(key, false);
+                KeyCode[] keys = args[0].Split('+').Select(Key).ToArray();
+                float seconds = Seconds(args[1]);
+                foreach (KeyCode key in keys)
+                {
+                    EngineLoop.Hold(key, true);
+                }
+                Wait(seconds);
+                foreach (KeyCode key in keys)
+                {
+                    EngineLoop.Hold(key, false);
+                }
                 EngineLoop.Step(FRAME);
                 break;
             case "scroll":

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using System.Reflection;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -109,23 +108,6 @@ public static partial class Scene
     public static GameObject Prefab(string name)
     {
         return Child(name, Prefabs);
-    }
-
-    /// <summary>
-    /// Sets a field the way the inspector does, whatever its access.
-    /// </summary>
-    public static void Set(object target, string field, object value)
-    {
-        for (System.Type t = target.GetType(); t != null; t = t.BaseType)
-        {
-            FieldInfo f = t.GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
-            if (f != null)
-            {
-                f.SetValue(target, value);
-                return;
-            }
-        }
-        throw new System.MissingFieldException(target.GetType().Name, field);
     }
 
     /// <summary>
