@@ -26,7 +26,6 @@ namespace PixelCrushers.DialogueSystem
 
         public virtual void Close()
         {
-            Dialogue.SetActive(false);
         }
 
         public virtual void ShowContinueButton(Subtitle subtitle)

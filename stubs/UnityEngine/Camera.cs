@@ -16,9 +16,8 @@ namespace UnityEngine
         public Vector3 WorldToViewportPoint(Vector3 p)
         {
             Vector3 l = Quaternion.Inverse(transform.rotation) * (p - transform.position);
-            float z = Math.Abs(l.z) < 1e-6f ? 1e-6f : l.z;
             float th = TanHalf;
-            return new Vector3(0.5f + 0.5f * l.x / (z * th * aspect), 0.5f + 0.5f * l.y / (z * th), l.z);
+            return new Vector3(0.5f + 0.5f * l.x / (l.z * th * aspect), 0.5f + 0.5f * l.y / (l.z * th), l.z);
         }
     }
 

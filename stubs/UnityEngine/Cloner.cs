@@ -22,7 +22,7 @@ namespace UnityEngine
                 GameObject copy = CloneTree(src, map);
                 copy.name = src.name + "(Clone)";
                 foreach (KeyValuePair<object, object> pair in new List<KeyValuePair<object, object>>(map))
-                    if (pair.Key is Component) CopyFields(pair.Key, pair.Value, map, 0);
+                    if (pair.Key is Component) CopyFields(pair.Key, pair.Value, map);
                 Transform t = copy.transform;
                 if (parent != null)
                 {
@@ -39,7 +39,7 @@ namespace UnityEngine
             if (original is Material m) clone = new Material(m);
             else if (original is ScriptableObject) clone = ScriptableObject.CreateInstance(original.GetType());
             else clone = (Object)RuntimeHelpers.GetUninitializedObject(original.GetType());
-            if (!(original is Material)) CopyFields(original, clone, new Dictionary<object, object>(ReferenceEqualityComparer.Instance), 0);
+            if (!(original is Material)) CopyFields(original, clone, new Dictionary<object, object>(ReferenceEqualityComparer.Instance));
             clone.name = original.name + "(Clone)";
             return clone;
         }
@@ -69,44 +69,43 @@ namespace UnityEngine
             return f.IsPublic || f.IsDefined(typeof(SerializeField), false);
         }
 
-        static void CopyFields(object src, object dst, Dictionary<object, object> map, int depth)
+        static void CopyFields(object src, object dst, Dictionary<object, object> map)
         {
             for (Type t = src.GetType(); t != null && t != typeof(Object) && t != typeof(object); t = t.BaseType)
                 foreach (FieldInfo f in t.GetFields(Fields))
                 {
                     if (!Serialised(f)) continue;
-                    object v = CopyValue(f.GetValue(src), map, depth);
+                    object v = CopyValue(f.GetValue(src), map);
                     if (v != Skip) f.SetValue(dst, v);
                 }
         }
 
-        static object CopyValue(object v, Dictionary<object, object> map, int depth)
+        static object CopyValue(object v, Dictionary<object, object> map)
         {
             if (v == null) return null;
             if (v is Object o) return map.TryGetValue(o, out object mapped) ? mapped : o;
             Type t = v.GetType();
             if (t.IsPrimitive || t.IsEnum || v is string || v is decimal) return v;
-            if (depth > 8) return Skip;
             if (v is Array a)
             {
                 Array na = Array.CreateInstance(t.GetElementType(), a.Length);
-                for (int i = 0; i < a.Length; i++) { object e = CopyValue(a.GetValue(i), map, depth + 1); if (e != Skip) na.SetValue(e, i); }
+                for (int i = 0; i < a.Length; i++) { object e = CopyValue(a.GetValue(i), map); if (e != Skip) na.SetValue(e, i); }
                 return na;
             }
             if (t.IsGenericType && (t.GetGenericTypeDefinition() == typeof(List<>) || t.GetGenericTypeDefinition() == typeof(Dictionary<,>)))
             {
                 object n = Activator.CreateInstance(t);
                 if (v is IDictionary d)
-                    foreach (DictionaryEntry e in d) { object k = CopyValue(e.Key, map, depth + 1), x = CopyValue(e.Value, map, depth + 1); if (k != Skip && x != Skip) ((IDictionary)n)[k] = x; }
+                    foreach (DictionaryEntry e in d) { object k = CopyValue(e.Key, map), x = CopyValue(e.Value, map); if (k != Skip && x != Skip) ((IDictionary)n)[k] = x; }
                 else
-                    foreach (object e in (IList)v) { object x = CopyValue(e, map, depth + 1); ((IList)n).Add(x == Skip ? null : x); }
+                    foreach (object e in (IList)v) { object x = CopyValue(e, map); ((IList)n).Add(x == Skip ? null : x); }
                 return n;
             }
             if (v is Delegate || !t.IsDefined(typeof(SerializableAttribute), false) || (t.Namespace ?? "").StartsWith("System")) return Skip;
             if (t.IsValueType && t.Assembly == engine) return v;
             object copy = !t.IsValueType && t.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null
                 ? Activator.CreateInstance(t, true) : RuntimeHelpers.GetUninitializedObject(t);
-            CopyFields(v, copy, map, depth + 1);
+            CopyFields(v, copy, map);
             return copy;
         }
     }

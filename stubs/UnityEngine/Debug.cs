@@ -8,11 +8,8 @@ namespace UnityEngine
     {
         public static bool isDebugBuild { get { return true; } }
         public static void Log(object message) { Console.WriteLine(message); }
-        public static void Log(object message, Object context) { Log(message); }
         public static void LogWarning(object message) { Console.WriteLine("Warning: " + message); }
-        public static void LogWarning(object message, Object context) { LogWarning(message); }
         public static void LogError(object message) { Console.WriteLine("Error: " + message); }
-        public static void LogError(object message, Object context) { LogError(message); }
     }
 
     public static class Application
@@ -24,8 +21,8 @@ namespace UnityEngine
     {
         public static string deviceModel { get { return Environment.MachineName; } }
         public static string deviceUniqueIdentifier { get { return Environment.MachineName + "-" + Environment.UserName; } }
-        public static string graphicsDeviceName { get { return "Null Device"; } }
-        public static GraphicsDeviceType graphicsDeviceType { get { return GraphicsDeviceType.Null; } }
+        public static string graphicsDeviceName { get { return "none (headless)"; } }
+        public static GraphicsDeviceType graphicsDeviceType { get { return GraphicsDeviceType.Headless; } }
         public static int graphicsMemorySize { get { return 0; } }
         public static int maxTextureSize { get { return 16384; } }
         public static string operatingSystem { get { return Environment.OSVersion.ToString(); } }
@@ -34,7 +31,7 @@ namespace UnityEngine
         public static int systemMemorySize { get { return (int)(GC.GetGCMemoryInfo().TotalAvailableMemoryBytes / (1024 * 1024)); } }
     }
 
-    public enum GraphicsDeviceType { Null = 4 }
+    public enum GraphicsDeviceType { Headless }
 
     public static class Time
     {

@@ -21,7 +21,6 @@ namespace UnityEngine
         }
 
         public Transform transform { get { return _transform; } }
-        public GameObject gameObject { get { return this; } }
         public int layer { get; set; }
         public bool activeSelf { get { return active; } }
         public bool activeInHierarchy
@@ -54,7 +53,7 @@ namespace UnityEngine
         public Component AddComponent(Type type)
         {
             foreach (RequireComponent r in type.GetCustomAttributes(typeof(RequireComponent), true))
-                if (GetComponent(r.m_Type0) == null) AddComponent(r.m_Type0);
+                if (GetComponent(r.needed) == null) AddComponent(r.needed);
             Component c = PlayerLoop.Create(type, this);
             if (c is Transform t) { ReplaceTransform(t); return t; }
             components.Add(c);
@@ -104,7 +103,6 @@ namespace UnityEngine
         }
 
         public void SendMessage(string methodName) { SendMessage(methodName, null, SendMessageOptions.RequireReceiver); }
-        public void SendMessage(string methodName, object value) { SendMessage(methodName, value, SendMessageOptions.RequireReceiver); }
         public void SendMessage(string methodName, SendMessageOptions options) { SendMessage(methodName, null, options); }
         public void SendMessage(string methodName, object value, SendMessageOptions options)
         {
@@ -112,7 +110,7 @@ namespace UnityEngine
             foreach (Component c in components.ToArray())
                 if (c is MonoBehaviour b && !b.destroyed && PlayerLoop.Call(b, methodName, value)) received = true;
             if (!received && options == SendMessageOptions.RequireReceiver)
-                Debug.LogError("SendMessage " + methodName + " has no receiver!");
+                Debug.LogError("No component on " + name + " takes the message " + methodName);
         }
 
         public static GameObject Find(string name)

@@ -27,7 +27,6 @@ namespace UnityEngine
         public static implicit operator bool(Object o) { return !IsNull(o); }
 
         public static void Destroy(Object obj) { PlayerLoop.Destroy(obj, 0f); }
-        public static void Destroy(Object obj, float t) { PlayerLoop.Destroy(obj, t); }
 
         public static Object Instantiate(Object original) { return Cloner.Clone(original, null, true, false, Vector3.zero, Quaternion.identity); }
         public static Object Instantiate(Object original, Transform parent) { return Cloner.Clone(original, parent, false, false, Vector3.zero, Quaternion.identity); }

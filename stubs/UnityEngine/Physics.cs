@@ -1,28 +1,24 @@
-// Stand-in for Unity physics (Unity engine): sphere/box colliders by bounds, overlap and sphere-cast queries,
+// Stand-in for Unity physics (Unity engine): sphere colliders, overlap and sphere-cast queries,
 // Rigidbody integration in fixed steps, OnTriggerEnter when colliders begin to overlap.
 using System;
 using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public enum ForceMode { Force = 0, Acceleration = 5, Impulse = 1, VelocityChange = 2 }
+    public enum ForceMode { Force, Acceleration, Impulse, VelocityChange }
 
-    [Flags]
-    public enum RigidbodyConstraints
-    {
-        None = 0, FreezePositionX = 2, FreezePositionY = 4, FreezePositionZ = 8, FreezePosition = 14,
-        FreezeRotationX = 16, FreezeRotationY = 32, FreezeRotationZ = 64, FreezeRotation = 112, FreezeAll = 126
-    }
+    /// A body either moves freely or is held still.
+    public enum RigidbodyConstraints { None, FreezeAll }
 
     [Serializable]
     public struct LayerMask
     {
-        static readonly string[] names = { "Default", "TransparentFX", "Ignore Raycast", "", "Water", "UI", "", "", "Ship", "Drop", "Projectile", "Missile", "Asteroid", "Planet", "Station", "Effect" };
-        int m_Mask;
-        public int value { get { return m_Mask; } set { m_Mask = value; } }
-        public static implicit operator int(LayerMask m) { return m.m_Mask; }
-        public static implicit operator LayerMask(int i) { return new LayerMask { m_Mask = i }; }
-        public static int NameToLayer(string name) { return name == "" ? -1 : Array.IndexOf(names, name); }
+        /// The layers the game names; they start at 1, as layer 0 holds every object not put on one.
+        static readonly string[] names = { "Ship", "Drop", "Projectile", "Missile", "Asteroid", "Effect" };
+        int bits;
+        public static implicit operator int(LayerMask m) { return m.bits; }
+        public static implicit operator LayerMask(int i) { return new LayerMask { bits = i }; }
+        public static int NameToLayer(string name) { int i = Array.IndexOf(names, name); return i < 0 ? -1 : i + 1; }
         public static int GetMask(params string[] layerNames)
         {
             int mask = 0;
@@ -35,48 +31,30 @@ namespace UnityEngine
     {
         public Collider collider { get; internal set; }
         public Vector3 point { get; internal set; }
-        public float distance { get; internal set; }
     }
 
-    public class Collider : Component
+    /// Every collider here is a sphere.
+    public abstract class Collider : Component
     {
         public Collider() { Physics.colliders.Add(this); }
         public bool enabled { get; set; } = true;
         public Rigidbody attachedRigidbody { get { return GetComponentInParent<Rigidbody>(); } }
-        /// World box of the collider; spheres override Sphere.
-        public virtual Bounds bounds { get { return Box(Vector3.zero, Vector3.one); } }
-        internal virtual bool Sphere(out Vector3 c, out float r) { c = Vector3.zero; r = 0f; return false; }
+        public abstract Bounds bounds { get; }
+        /// World centre and radius.
+        internal abstract void Sphere(out Vector3 c, out float r);
         internal bool Live { get { return !destroyed && enabled && gameObject.activeInHierarchy; } }
-
-        protected Bounds Box(Vector3 localCenter, Vector3 size)
-        {
-            Vector3 s = Vector3.Scale(size, transform.lossyScale) * 0.5f;
-            Quaternion q = transform.rotation;
-            Vector3 ax = q * new Vector3(s.x, 0f, 0f), ay = q * new Vector3(0f, s.y, 0f), az = q * new Vector3(0f, 0f, s.z);
-            var ext = new Vector3(Math.Abs(ax.x) + Math.Abs(ay.x) + Math.Abs(az.x), Math.Abs(ax.y) + Math.Abs(ay.y) + Math.Abs(az.y), Math.Abs(ax.z) + Math.Abs(ay.z) + Math.Abs(az.z));
-            return new Bounds(transform.TransformPoint(localCenter), ext * 2f);
-        }
     }
 
     public class SphereCollider : Collider
     {
-        public Vector3 center { get; set; }
         public float radius { get; set; } = 0.5f;
-        internal override bool Sphere(out Vector3 c, out float r)
+        internal override void Sphere(out Vector3 c, out float r)
         {
             Vector3 s = transform.lossyScale;
-            c = transform.TransformPoint(center);
+            c = transform.position;
             r = radius * Math.Max(Math.Abs(s.x), Math.Max(Math.Abs(s.y), Math.Abs(s.z)));
-            return true;
         }
         public override Bounds bounds { get { Sphere(out Vector3 c, out float r); return new Bounds(c, Vector3.one * (2f * r)); } }
-    }
-
-    public class BoxCollider : Collider
-    {
-        public Vector3 center { get; set; }
-        public Vector3 size { get; set; } = Vector3.one;
-        public override Bounds bounds { get { return Box(center, size); } }
     }
 
     public class Rigidbody : Component
@@ -88,10 +66,10 @@ namespace UnityEngine
         public float mass { get; set; } = 1f;
         public float drag { get; set; }
         public float angularDrag { get; set; } = 0.05f;
-        /// Held only: the space game's bodies have no gravity to fall under.
-        public bool useGravity { get; set; } = true;
+        /// Not kept: the space game's bodies have no gravity to fall under.
+        public bool useGravity { set { } }
         public RigidbodyConstraints constraints { get; set; }
-        public Vector3 position { get { return transform.position; } set { transform.position = value; } }
+        public Vector3 position { get { return transform.position; } }
 
         public Rigidbody() { Physics.bodies.Add(this); }
 
@@ -128,13 +106,7 @@ namespace UnityEngine
             v *= 1f / (1f + dt * drag);
             w *= 1f / (1f + dt * angularDrag);
             if (w.magnitude > MaxSpin) w = w.normalized * MaxSpin;
-            RigidbodyConstraints c = constraints;
-            if ((c & RigidbodyConstraints.FreezePositionX) != 0) v.x = 0f;
-            if ((c & RigidbodyConstraints.FreezePositionY) != 0) v.y = 0f;
-            if ((c & RigidbodyConstraints.FreezePositionZ) != 0) v.z = 0f;
-            if ((c & RigidbodyConstraints.FreezeRotationX) != 0) w.x = 0f;
-            if ((c & RigidbodyConstraints.FreezeRotationY) != 0) w.y = 0f;
-            if ((c & RigidbodyConstraints.FreezeRotationZ) != 0) w.z = 0f;
+            if (constraints == RigidbodyConstraints.FreezeAll) v = w = Vector3.zero;
             velocity = v; angularVelocity = w;
             if (v != Vector3.zero) transform.position += v * dt;
             float angle = w.magnitude * dt * Mathf.Rad2Deg;
@@ -173,27 +145,25 @@ namespace UnityEngine
             foreach (Collider c in Live(layerMask))
             {
                 if (n >= results.Length) break;
-                float t;
-                if (c.Sphere(out Vector3 centre, out float r)) t = RaySphere(ray, centre, r + radius);
-                else { Bounds b = c.bounds; b.extents += Vector3.one * radius; t = RayBox(ray, b); }
+                c.Sphere(out Vector3 centre, out float r);
+                float t = RaySphere(ray, centre, r + radius);
                 if (t < 0f || t > maxDistance) continue;
                 Vector3 at = ray.GetPoint(t);
-                results[n++] = new RaycastHit { collider = c, distance = t, point = at - (at - c.bounds.center).normalized * radius };
+                results[n++] = new RaycastHit { collider = c, point = at - (at - centre).normalized * radius };
             }
             return n;
         }
 
         static bool SphereHits(Collider c, Vector3 p, float radius)
         {
-            if (c.Sphere(out Vector3 centre, out float r)) return (centre - p).sqrMagnitude <= (r + radius) * (r + radius);
-            return (c.bounds.ClosestPoint(p) - p).sqrMagnitude <= radius * radius;
+            c.Sphere(out Vector3 centre, out float r);
+            return (centre - p).sqrMagnitude <= (r + radius) * (r + radius);
         }
 
         static bool Overlap(Collider a, Collider b)
         {
-            if (a.Sphere(out Vector3 ca, out float ra)) return SphereHits(b, ca, ra);
-            if (b.Sphere(out Vector3 cb, out float rb)) return SphereHits(a, cb, rb);
-            return a.bounds.Intersects(b.bounds);
+            a.Sphere(out Vector3 ca, out float ra);
+            return SphereHits(b, ca, ra);
         }
 
         static float RaySphere(Ray ray, Vector3 c, float r)
@@ -204,23 +174,6 @@ namespace UnityEngine
             float disc = b * b - q;
             if (disc < 0f || b > 0f) return -1f;
             return -b - (float)Math.Sqrt(disc);
-        }
-
-        static float RayBox(Ray ray, Bounds box)
-        {
-            if (box.Contains(ray.origin)) return 0f;
-            float tmin = 0f, tmax = float.PositiveInfinity;
-            Vector3 lo = box.min, hi = box.max;
-            for (int i = 0; i < 3; i++)
-            {
-                float o = ray.origin[i], d = ray.direction[i];
-                if (Math.Abs(d) < 1e-8f) { if (o < lo[i] || o > hi[i]) return -1f; continue; }
-                float t1 = (lo[i] - o) / d, t2 = (hi[i] - o) / d;
-                tmin = Math.Max(tmin, Math.Min(t1, t2));
-                tmax = Math.Min(tmax, Math.Max(t1, t2));
-                if (tmin > tmax) return -1f;
-            }
-            return tmin;
         }
 
         internal static void Simulate(float dt)

@@ -45,11 +45,7 @@ namespace UnityEngine
         {
             MethodInfo m = FindMethod(target.GetType(), name);
             if (m == null) return false;
-            try
-            {
-                object result = m.Invoke(target, m.GetParameters().Length == 1 ? new[] { arg } : null);
-                if (result is IEnumerator routine && target is MonoBehaviour b) StartCoroutine(b, routine);
-            }
+            try { m.Invoke(target, m.GetParameters().Length == 1 ? new[] { arg } : null); }
             catch (TargetInvocationException e) { Report(e.InnerException); }
             catch (Exception e) { Report(e); }
             return true;
@@ -88,13 +84,13 @@ namespace UnityEngine
 
         internal static void RunStarts()
         {
-            for (int pass = 0; pass < 8; pass++)
+            bool any;
+            do
             {
-                bool any = false;
+                any = false;
                 foreach (MonoBehaviour b in behaviours.ToArray())
                     if (!b.destroyed && b.live && !b.started) { b.started = true; any = true; Call(b, "Start"); }
-                if (!any) return;
-            }
+            } while (any);
         }
 
         internal static void Broadcast(string message)
@@ -108,7 +104,7 @@ namespace UnityEngine
             var co = new Coroutine { owner = owner, routine = routine };
             if (owner.destroyed || !owner.owner.activeInHierarchy)
             {
-                Debug.LogError("Coroutine couldn't be started because the game object '" + owner.name + "' is inactive!");
+                Debug.LogError("A coroutine cannot run on " + owner.name + ": its object is inactive or destroyed");
                 co.done = true;
                 return co;
             }
@@ -124,10 +120,7 @@ namespace UnityEngine
             try { more = co.routine.MoveNext(); }
             catch (Exception e) { Report(e); more = false; }
             if (!more || co.done) { co.done = true; coroutines.Remove(co); return; }
-            object y = co.routine.Current;
-            co.wait = y;
-            if (y is WaitForSeconds w) co.until = Time.time + w.seconds;
-            else if (y is IEnumerator nested) co.wait = StartCoroutine(co.owner, nested);
+            co.wait = co.routine.Current;
         }
 
         internal static void ResumeCoroutines(bool endOfFrame)
@@ -138,12 +131,7 @@ namespace UnityEngine
                 if (co.owner.destroyed || !co.owner.owner.activeInHierarchy) { co.done = true; coroutines.Remove(co); continue; }
                 bool atEnd = co.wait is WaitForEndOfFrame;
                 if (atEnd != endOfFrame) continue;
-                if (!endOfFrame)
-                {
-                    if (co.steppedFrame >= Time.frameCount) continue;
-                    if (co.wait is WaitForSeconds && Time.time < co.until) continue;
-                    if (co.wait is Coroutine inner && !inner.done) continue;
-                }
+                if (!endOfFrame && co.steppedFrame >= Time.frameCount) continue;
                 Advance(co);
             }
         }
@@ -182,8 +170,6 @@ namespace UnityEngine
                 go.transform.SetParentRaw(null);
                 Bury(go);
             }
-            else if (obj is Transform)
-                Debug.LogError("Destroying the transform component is not permitted; destroy the GameObject instead.");
             else if (obj is Component c)
             {
                 if (c is MonoBehaviour b)

@@ -7,10 +7,9 @@ namespace UnityEngine
     public class Shader : Object
     {
         static readonly Dictionary<string, int> ids = new Dictionary<string, int>();
-        internal static readonly List<string> names = new List<string>();
         public static int PropertyToID(string name)
         {
-            if (!ids.TryGetValue(name, out int id)) { id = names.Count; names.Add(name); ids[name] = id; }
+            if (!ids.TryGetValue(name, out int id)) { id = ids.Count; ids[name] = id; }
             return id;
         }
         public static Shader Find(string name) { return new Shader { name = name }; }
@@ -20,40 +19,30 @@ namespace UnityEngine
     {
         internal Dictionary<string, Color> colors = new Dictionary<string, Color>();
         internal Dictionary<string, float> floats = new Dictionary<string, float>();
-        internal Dictionary<string, Vector4> vectors = new Dictionary<string, Vector4>();
         internal Dictionary<string, Texture> textures = new Dictionary<string, Texture>();
         internal Dictionary<string, Vector2> offsets = new Dictionary<string, Vector2>();
-        public Shader shader { get; set; }
 
-        public Material(Shader shader) { this.shader = shader; name = ""; }
+        /// The shader only names the look; nothing is drawn, so it is not kept.
+        public Material(Shader shader) { name = ""; }
         public Material(Material source)
         {
             name = source.name;
-            shader = source.shader;
             colors = new Dictionary<string, Color>(source.colors);
             floats = new Dictionary<string, float>(source.floats);
-            vectors = new Dictionary<string, Vector4>(source.vectors);
             textures = new Dictionary<string, Texture>(source.textures);
             offsets = new Dictionary<string, Vector2>(source.offsets);
         }
 
-        static string N(int id) { return Shader.names[id]; }
         static T Get<T>(Dictionary<string, T> d, string key) { d.TryGetValue(key, out T v); return v; }
 
-        public Color color { get { return GetColor("_Color"); } set { SetColor("_Color", value); } }
-        public Texture mainTexture { get { return GetTexture("_MainTex"); } set { SetTexture("_MainTex", value); } }
+        public Texture mainTexture { set { SetTexture("_MainTex", value); } }
         public void SetColor(string n, Color c) { colors[n] = c; }
-        public void SetColor(int id, Color c) { colors[N(id)] = c; }
         public Color GetColor(string n) { return Get(colors, n); }
-        public Color GetColor(int id) { return Get(colors, N(id)); }
         public void SetFloat(string n, float f) { floats[n] = f; }
-        public void SetFloat(int id, float f) { floats[N(id)] = f; }
         public float GetFloat(string n) { return Get(floats, n); }
-        public void SetVector(string n, Vector4 v) { vectors[n] = v; }
-        public void SetVector(int id, Vector4 v) { vectors[N(id)] = v; }
-        public Vector4 GetVector(string n) { return Get(vectors, n); }
+        /// Vectors are only passed to the shader, which nothing runs, so none is kept.
+        public void SetVector(int id, Vector4 v) { }
         public void SetTexture(string n, Texture t) { textures[n] = t; }
-        public void SetTexture(int id, Texture t) { textures[N(id)] = t; }
         public Texture GetTexture(string n) { return Get(textures, n); }
         public void SetTextureOffset(string n, Vector2 o) { offsets[n] = o; }
         public Vector2 GetTextureOffset(string n) { return Get(offsets, n); }
@@ -74,20 +63,20 @@ namespace UnityEngine
             pixels = new Color[width * height];
         }
         public void SetPixel(int x, int y, Color c) { if (x >= 0 && y >= 0 && x < width && y < height) pixels[y * width + x] = c; }
-        public Color GetPixel(int x, int y) { return pixels[Mathf.Clamp(y, 0, height - 1) * width + Mathf.Clamp(x, 0, width - 1)]; }
+        public Color GetPixel(int x, int y) { return pixels[y * width + x]; }
         public void Apply() { }
     }
 
     public class Sprite : Object
     {
-        public Texture2D texture { get; set; }
+        /// No sprite here is made from a texture.
+        public Texture2D texture { get; }
     }
 
     public class Renderer : Component
     {
         [NonSerialized] Material instance;
         Material shared;
-        public bool enabled { get; set; } = true;
         public Material sharedMaterial { get { return shared; } set { shared = value; instance = null; } }
         public Material material
         {
@@ -96,7 +85,6 @@ namespace UnityEngine
                 if (instance == null && shared != null) { instance = new Material(shared) { name = shared.name + " (Instance)" }; shared = instance; }
                 return instance;
             }
-            set { shared = value; instance = value; }
         }
     }
 
@@ -112,7 +100,6 @@ namespace UnityEngine
     {
         public float intensity { get; set; } = 1f;
         public float range { get; set; } = 10f;
-        public Color color { get; set; } = Color.white;
     }
 
     [Serializable]
@@ -186,16 +173,13 @@ namespace UnityEngine
 
     public class ParticleSystem : Component
     {
-        bool emitting = true;
-        public bool isPlaying { get; private set; } = true;
-        public EmissionModule emission { get { return new EmissionModule(this); } }
-        public void Stop() { isPlaying = false; }
+        public EmissionModule emission { get { return new EmissionModule(); } }
+        public void Stop() { }
 
+        /// Nothing emits here, so switching emission keeps nothing.
         public struct EmissionModule
         {
-            ParticleSystem ps;
-            internal EmissionModule(ParticleSystem ps) { this.ps = ps; }
-            public bool enabled { get { return ps.emitting; } set { ps.emitting = value; } }
+            public bool enabled { set { } }
         }
     }
 

@@ -22,7 +22,6 @@ namespace UnityEngine
         static string Root { get { return Path.Combine(AppContext.BaseDirectory, "Resources"); } }
 
         public static T Load<T>(string path) where T : Object { return Load(path, typeof(T)) as T; }
-        public static Object Load(string path) { return Load(path, typeof(Object)); }
 
         /// A ScriptableObject comes from <path>.json; other asset types (sprites, clips, ...) are blank stand-ins named after the path.
         public static Object Load(string path, Type type)
@@ -32,13 +31,12 @@ namespace UnityEngine
             if (typeof(ScriptableObject).IsAssignableFrom(type) && !type.IsAbstract)
                 return File.Exists(file) ? Read(path, file, type) : null;
             if (type == typeof(Object) || type.IsAbstract || type == typeof(GameObject) || typeof(Component).IsAssignableFrom(type)) return null;
-            o = type == typeof(Texture2D) ? new Texture2D(1, 1) : type == typeof(Material) ? new Material((Shader)null) : (Object)Activator.CreateInstance(type, true);
+            o = (Object)Activator.CreateInstance(type, true);
             o.name = Path.GetFileName(path);
             loaded[path] = o;
             return o;
         }
 
-        public static T[] LoadAll<T>(string path) where T : Object { return (T[])LoadAll(path, typeof(T)); }
         public static Object[] LoadAll(string path, Type type)
         {
             var found = new List<Object>();

@@ -25,7 +25,6 @@ namespace UnityEngine
         }
 
         public Transform parent { get { return _parent; } set { SetParent(value, true); } }
-        public Transform root { get { Transform t = this; while (t._parent != null) t = t._parent; return t; } }
 
         public IEnumerator GetEnumerator()
         {
@@ -42,7 +41,7 @@ namespace UnityEngine
             {
                 position = pos; rotation = rot;
                 Vector3 ps = p == null ? Vector3.one : p.lossyScale;
-                localScale = new Vector3(Div(scale.x, ps.x), Div(scale.y, ps.y), Div(scale.z, ps.z));
+                localScale = new Vector3(scale.x / ps.x, scale.y / ps.y, scale.z / ps.z);
             }
             if (wasActive != gameObject.activeInHierarchy) PlayerLoop.Refresh(gameObject);
         }
@@ -52,7 +51,6 @@ namespace UnityEngine
             _parent = p;
             if (p != null) p.children.Add(this);
         }
-        static float Div(float a, float b) { return b == 0f ? a : a / b; }
 
         public Vector3 position
         {
@@ -69,10 +67,9 @@ namespace UnityEngine
             get { Vector3 s = _parent == null ? Vector3.one : _parent.lossyScale; return Vector3.Scale(s, localScale); }
         }
         public Vector3 eulerAngles { get { return rotation.eulerAngles; } set { rotation = Quaternion.Euler(value); } }
-        public Vector3 localEulerAngles { get { return localRotation.eulerAngles; } set { localRotation = Quaternion.Euler(value); } }
-        public Vector3 forward { get { return rotation * Vector3.forward; } set { rotation = Quaternion.LookRotation(value); } }
+        public Vector3 localEulerAngles { get { return localRotation.eulerAngles; } }
+        public Vector3 forward { get { return rotation * Vector3.forward; } }
         public Vector3 up { get { return rotation * Vector3.up; } }
-        public Vector3 right { get { return rotation * Vector3.right; } }
 
         public Vector3 TransformPoint(Vector3 p)
         {
@@ -83,7 +80,7 @@ namespace UnityEngine
         {
             Vector3 local = _parent == null ? p : _parent.InverseTransformPoint(p);
             Vector3 v = Quaternion.Inverse(localRotation) * (local - localPosition);
-            return new Vector3(Div(v.x, localScale.x), Div(v.y, localScale.y), Div(v.z, localScale.z));
+            return new Vector3(v.x / localScale.x, v.y / localScale.y, v.z / localScale.z);
         }
         public Vector3 InverseTransformDirection(Vector3 d) { return Quaternion.Inverse(rotation) * d; }
 

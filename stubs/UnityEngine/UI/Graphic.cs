@@ -3,23 +3,9 @@ namespace UnityEngine.UI
 {
     public class Graphic : MonoBehaviour
     {
-        private static Material defaultMaterial;
-
         public Color color = Color.white;
 
-        [SerializeField]
-        private Material m_Material;
-
-        /// <summary>Without its own material a graphic uses the one default material all graphics share.</summary>
-        public Material material
-        {
-            get
-            {
-                if (m_Material != null) return m_Material;
-                if (defaultMaterial == null) defaultMaterial = new Material(Shader.Find("UI/Default"));
-                return defaultMaterial;
-            }
-            set { m_Material = value; }
-        }
+        /// <summary>Set by the host wherever the game reads it.</summary>
+        public Material material { get; set; }
     }
 }
