@@ -1,7 +1,8 @@
 using UnityEngine;
 
 /// <summary>
-/// Level-based planet environment group (Planet.environments); no members are used yet.
+/// An environment asset that a planet's environments list (Planet.environments) names, to group
+/// planets by level; it holds no data of its own.
 /// </summary>
 public class PlanetEnvironment : ScriptableObject
 {

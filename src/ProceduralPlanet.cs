@@ -11,7 +11,6 @@ public class ProceduralPlanet : ScriptableObject
     public float maxScale = 1f;
     public float minRotationPeriod;
     public float maxRotationPeriod;
-    public int level;
 
     /// <summary>
     /// PlanetData for the planet at position index on an orbit of orbitRadius around coreData,
