@@ -6,6 +6,6 @@ namespace UnityEngine.UI
         public Color color = Color.white;
 
         /// <summary>Set by the host wherever the game reads it.</summary>
-        public Material material { get; set; }
+        public Material material;
     }
 }
