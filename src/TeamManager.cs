@@ -74,20 +74,24 @@ public class TeamManager : Manager<TeamManager>, ISaveable<TeamData>
 
     public TeamData GetSaveData()
     {
-        var save = new TeamData();
-        foreach (KeyValuePair<TeamId, Dictionary<TeamId, float>> pair in data.dispositions)
-        {
-            save.dispositions[pair.Key] = new Dictionary<TeamId, float>(pair.Value);
-        }
-        return save;
+        return Copy(data);
     }
 
     public void LoadFromData(TeamData d)
     {
-        data = new TeamData();
-        foreach (KeyValuePair<TeamId, Dictionary<TeamId, float>> pair in d.dispositions)
+        data = Copy(d);
+    }
+
+    /// <summary>
+    /// A copy that shares no dictionary with the original, so a save and the live data stay apart.
+    /// </summary>
+    private static TeamData Copy(TeamData from)
+    {
+        var copy = new TeamData();
+        foreach (KeyValuePair<TeamId, Dictionary<TeamId, float>> pair in from.dispositions)
         {
-            data.dispositions[pair.Key] = new Dictionary<TeamId, float>(pair.Value);
+            copy.dispositions[pair.Key] = new Dictionary<TeamId, float>(pair.Value);
         }
+        return copy;
     }
 }

@@ -48,20 +48,24 @@ public class TechnologyManager : Manager<TechnologyManager>, ISaveable<Technolog
 
     public TechnologyData GetSaveData()
     {
-        var save = new TechnologyData();
-        foreach (KeyValuePair<TeamId, List<string>> pair in data.technologies)
-        {
-            save.technologies[pair.Key] = new List<string>(pair.Value);
-        }
-        return save;
+        return Copy(data);
     }
 
     public void LoadFromData(TechnologyData d)
     {
-        data = new TechnologyData();
-        foreach (KeyValuePair<TeamId, List<string>> pair in d.technologies)
+        data = Copy(d);
+    }
+
+    /// <summary>
+    /// A copy that shares no list with the original, so a save and the live data stay apart.
+    /// </summary>
+    private static TechnologyData Copy(TechnologyData from)
+    {
+        var copy = new TechnologyData();
+        foreach (KeyValuePair<TeamId, List<string>> pair in from.technologies)
         {
-            data.technologies[pair.Key] = new List<string>(pair.Value);
+            copy.technologies[pair.Key] = new List<string>(pair.Value);
         }
+        return copy;
     }
 }

@@ -32,14 +32,19 @@ public static class Program
         string line;
         while ((line = Console.ReadLine()) != null)
         {
+            line = line.Trim();
             try
             {
-                Run(line.Trim());
+                Run(line);
             }
             catch (Exception e) when (e is FormatException || e is ArgumentException || e is IndexOutOfRangeException)
             {
-                string word = line.Trim().Split(' ')[0];
-                Console.WriteLine("Bad line '" + line.Trim() + "'; the form is: " + (Forms.ContainsKey(word) ? Forms[word] : "a KeyCode name, such as X or F6"));
+                string form;
+                if (!Forms.TryGetValue(line.Split(' ')[0], out form))
+                {
+                    form = "a KeyCode name, such as X or F6";
+                }
+                Console.WriteLine("Bad line '" + line + "'; the form is: " + form);
             }
         }
     }
