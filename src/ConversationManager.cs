@@ -41,9 +41,13 @@ public class ConversationManager : Manager<ConversationManager>
         // in descending order.
         if (missionConversations.ContainsKey(actorId) && missionConversations[actorId].Count > 0)
         {
-            // This call can return without setting activeConversation; the code below then uses
-            // the previous conversation, or null.
+            // This call can return without setting activeConversation; the conversation is then
+            // not started.
             SetActiveMissionConversation(missionConversations[actorId][0]);
+            if (activeConversation != missionConversations[actorId][0])
+            {
+                return;
+            }
         }
         else
         {
@@ -135,9 +139,11 @@ public class ConversationManager : Manager<ConversationManager>
         }
 
         activeConversation = conversation;
-        // Throws if the actor has no team mapping, unlike the ContainsKey check in
-        // OpenConversation.
-        conversantTeam = Instance.actorTeams[conversation.actorId];
+        // An actor with no team mapping keeps the team as it was, as in OpenConversation.
+        if (Instance.actorTeams.ContainsKey(conversation.actorId))
+        {
+            conversantTeam = Instance.actorTeams[conversation.actorId];
+        }
 
         // The Lua variables receive the values from before this visit; "given" is set to true only
         // afterwards, so the first visit still sees false.

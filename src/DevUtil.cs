@@ -167,7 +167,7 @@ public class DevUtil : MonoBehaviour, IStatModifier
             GameManager.Instance.LoadFromData(gameData);
         }
 
-        if (Input.GetKeyDown(KeyCode.F8))
+        if (Input.GetKeyDown(KeyCode.F8) && Player.PlayerShip != null)
         {
             Player.Instance.cameraController.AddShake(Player.PlayerShip.transform.forward * 5);
         }
@@ -190,15 +190,18 @@ public class DevUtil : MonoBehaviour, IStatModifier
         if (Input.GetKeyDown(KeyCode.F11))
         {
             Player.ResearchPoints += 500;
-            // These lines assume a player ship exists; unlike F9, there is no null check here.
-            Player.PlayerShip.Commodities.Adjust(Commodity.TITANIUM, 500);
-            Player.PlayerShip.Commodities.Adjust(Commodity.NEUTRONIUM, 500);
-            Player.PlayerShip.Commodities.Adjust(Commodity.ADAMANTINE, 500);
-            Player.PlayerShip.Commodities.Adjust(Commodity.GOLD, 500);
-            Player.PlayerShip.Commodities.Adjust(Commodity.PLATINUM, 500);
-            Player.PlayerShip.Commodities.Adjust(Commodity.YTTRIUM, 500);
-            Player.PlayerShip.Commodities.Adjust(Commodity.CHIRALITE, 500);
-            Player.PlayerShip.Commodities.Adjust(Commodity.COBALT_60, 500);
+            // As with F9, the commodities need a player ship.
+            if (Player.PlayerShip != null)
+            {
+                Player.PlayerShip.Commodities.Adjust(Commodity.TITANIUM, 500);
+                Player.PlayerShip.Commodities.Adjust(Commodity.NEUTRONIUM, 500);
+                Player.PlayerShip.Commodities.Adjust(Commodity.ADAMANTINE, 500);
+                Player.PlayerShip.Commodities.Adjust(Commodity.GOLD, 500);
+                Player.PlayerShip.Commodities.Adjust(Commodity.PLATINUM, 500);
+                Player.PlayerShip.Commodities.Adjust(Commodity.YTTRIUM, 500);
+                Player.PlayerShip.Commodities.Adjust(Commodity.CHIRALITE, 500);
+                Player.PlayerShip.Commodities.Adjust(Commodity.COBALT_60, 500);
+            }
             TechnologyManager.AddTech(Player.Team, TechnologyManager.GetTech("_DEV_CHEAT"));
         }
 

@@ -70,13 +70,13 @@ public class DialoguePanel : AbstractDialogueUI {
     }
 
     /// <summary>
-    /// Here the base handles the response first and the clearing comes after, the reverse of
-    /// OnContinue.
+    /// As in OnContinue, resources are cleared before the base handles the response, so anything
+    /// shown for the next line is not wiped.
     /// </summary>
     public override void OnClick(object data)
     {
-        base.OnClick(data);
         InteractionManager.ClearResources();
+        base.OnClick(data);
     }
 
     public override void Open()

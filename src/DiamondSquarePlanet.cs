@@ -85,9 +85,9 @@ public class DiamondSquarePlanet : Planet
 
         // Diamond square to make thermal map.
         var gridSize = (int) Mathf.Pow(2, size);
-        // With size 8, gridSize is 256 and the texture is 255 by 255, while the loops write x - 1
+        // With size 8, gridSize is 256 and the texture is 256 by 256, as the loops write x - 1
         // and y - 1 up to 255.
-        thermalMap = new Texture2D(gridSize - 1, gridSize - 1);
+        thermalMap = new Texture2D(gridSize, gridSize);
 
         // Start inverted so the first sample sets both bounds; this assumes elevations fall within
         // 0 to 1.
@@ -212,7 +212,7 @@ public class DiamondSquarePlanet : Planet
 
         // Diamond square to make thermal map.
         var gridSize = (int) Mathf.Pow(2, size);
-        thermalMap = new Texture2D(gridSize - 1, gridSize - 1);
+        thermalMap = new Texture2D(gridSize, gridSize);
 
         float minElevation = 1f;
         float maxElevation = 0f;

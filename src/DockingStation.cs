@@ -35,6 +35,11 @@ public class DockingStation : Interactable
 
     public override void Interact ()
     {
+        // As the prompt says, there is no docking while hostiles are near.
+        if (Player.InCombat)
+        {
+            return;
+        }
         Manager<UIManager>.Instance.stationScreen.OpenStation();
     }
 

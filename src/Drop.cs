@@ -44,12 +44,14 @@ public abstract class Drop : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// After maxAge this adds another EffectFade every frame until the object is gone.
+	/// After maxAge this adds one EffectFade, which removes the object.
 	/// </summary>
 	void Update() {
 		this._age += Time.deltaTime;
 		if ( _age > maxAge ) {
-			gameObject.AddComponent<EffectFade> ();
+			if (GetComponent<EffectFade> () == null) {
+				gameObject.AddComponent<EffectFade> ();
+			}
 			Collider[] cols = GetComponents<Collider> ();
 			foreach (Collider col in cols) {
 				col.enabled = false;

@@ -291,7 +291,7 @@ public class EngineSystem : ShipSystem<EngineModule>
             }
 
             currentThrust = power;
-            _effectiveImpulse = power / maxThrust;
+            _effectiveImpulse = maxThrust > 0f ? power / maxThrust : 0f;
 
             rigid.AddForce(transform.forward * power, ForceMode.Force);
 
@@ -302,7 +302,7 @@ public class EngineSystem : ShipSystem<EngineModule>
         {
             // Reverse gets half power and no turbo, but the energy is still charged at full power.
             power *= 0.5f;
-            _effectiveImpulse = -power / maxThrust;
+            _effectiveImpulse = maxThrust > 0f ? -power / maxThrust : 0f;
             rigid.AddForce(-transform.forward * power, ForceMode.Force);
         }
 

@@ -28,19 +28,23 @@ public class FighterSystem : ShipSystem<FighterModule>
     {
         if (WavesReady > 0)
         {
-            // Cycles through modules in order; the index wraps when it passes the end, also after
-            // modules are removed.
-            if (moduleIndex >= modules.Count)
+            // Cycles through modules in order to the next one with a wave ready; the index wraps
+            // when it passes the end, also after modules are removed.
+            for (int i = 0; i < modules.Count; i++)
             {
-                moduleIndex = 0;
+                if (moduleIndex >= modules.Count)
+                {
+                    moduleIndex = 0;
+                }
+
+                FighterModule module = modules[moduleIndex];
+                moduleIndex++;
+                if (module.WaveReady)
+                {
+                    module.LaunchWave(target);
+                    return true;
+                }
             }
-
-            FighterModule module = modules[moduleIndex];
-            module.LaunchWave(target);
-
-            moduleIndex++;
-
-            return true;
         }
 
         return false;

@@ -210,7 +210,7 @@ public class GameManager : Manager<GameManager>, ISaveable<GameData> {
     }
 
     public GameData GameDataFromJson (string json) {
-        GameData gameData = JsonConvert.DeserializeObject<GameData>(json, new JsonSerializerSettings { TypeNameHandling = TypeNameHandling.Auto });
+        GameData gameData = JsonConvert.DeserializeObject<GameData>(json, new JsonSerializerSettings { TypeNameHandling = TypeNameHandling.Auto, SerializationBinder = new SaveTypeBinder() });
         return gameData;
     }
 }

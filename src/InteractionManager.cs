@@ -136,9 +136,10 @@ public class InteractionManager : Manager<InteractionManager>, ISaveable<List<In
 			if (currentInteraction.flags == null) {
 				currentInteraction.flags = new List<string>();
 			}
-			// Duplicates are not checked, so setting a flag twice stores two copies; Remove in
-			// ClearFlag takes out only one, and GetFlag stays true until every copy is gone.
-			currentInteraction.flags.Add(flagId);
+			// A flag is stored once, so one ClearFlag takes it out.
+			if (!currentInteraction.flags.Contains(flagId)) {
+				currentInteraction.flags.Add(flagId);
+			}
 		}
 	}
 

@@ -92,12 +92,13 @@ public class ModuleShatter : MonoBehaviour, IPoolableComponent {
 	}
 
 	/// <summary>
-	/// On reuse from the pool, the module left over from the last run is destroyed; broken is not
-	/// reset here.
+	/// On reuse from the pool, the module left over from the last run is destroyed, and the piece
+	/// breaks outward again.
 	/// </summary>
 	public void Recommission()
 	{
 		destroyed = false;
+		broken = false;
 		timer = 0;
 		if (_module != null) {
 			Destroy(this._module.gameObject);

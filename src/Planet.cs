@@ -174,11 +174,14 @@ public abstract class Planet : PersistentObject
 
                 // A fraction of 1 lerps fully to black, so planets outside light range have black
                 // atmospheres.
-                Color atmosphereScatter = Color.Lerp(this.atmosphereScatter, Color.black, lightLerp);
-                atmosphereRenderer.material.SetColor("_Color", atmosphereScatter);
+                if (atmosphereRenderer != null)
+                {
+                    Color atmosphereScatter = Color.Lerp(this.atmosphereScatter, Color.black, lightLerp);
+                    atmosphereRenderer.material.SetColor("_Color", atmosphereScatter);
 
-                Color atmosphereGlow = Color.Lerp(this.atmosphereGlow, Color.black, lightLerp);
-                atmosphereRenderer.material.SetColor("_InnerRingColor", atmosphereGlow);
+                    Color atmosphereGlow = Color.Lerp(this.atmosphereGlow, Color.black, lightLerp);
+                    atmosphereRenderer.material.SetColor("_InnerRingColor", atmosphereGlow);
+                }
 
                 break;
             }

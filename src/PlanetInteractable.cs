@@ -81,12 +81,16 @@ public class PlanetInteractable : Interactable
     public bool IsScanned => state != PlanetInteractionState.UNSCANNED;
 
     /// <summary>
-    /// A survey needs a scanned planet that is not complete, with a surface anomaly, no survey
-    /// running, and no combat.
+    /// A survey needs a surveyable, scanned planet that is not complete, with a surface anomaly, no
+    /// survey running, and no combat.
     /// </summary>
     public bool CanStartSurvey {
         get {
             if (_surveying) {
+                return false;
+            }
+
+            if (!surveyable) {
                 return false;
             }
 

@@ -584,6 +584,11 @@ public class ShipAI : MonoBehaviour
 
     protected virtual void UpdateFlee(FleeCommand flee)
     {
+        if (flee.Enemy == null)
+        {
+            return;
+        }
+
         interceptVector = (Ship.Position - flee.Enemy.Position).normalized * topSpeed;
     }
 

@@ -211,7 +211,7 @@ public class StationUI : MonoBehaviour
 
 	/// <summary>
 	/// Uses realtimeSinceStartup so the delay still runs when timeScale is 0; the screen is made
-	/// active before the wait but Open runs after it.
+	/// active before the wait but Open runs after it, unless another area has replaced it by then.
 	/// </summary>
 	private IEnumerator DelayedAreaOpen(StationScreen area, float delay)
 	{
@@ -220,6 +220,10 @@ public class StationUI : MonoBehaviour
 		while(Time.realtimeSinceStartup < tr + delay)
 		{
 			yield return null;
+		}
+		if(area != _currentArea)
+		{
+			yield break;
 		}
 		areaTitle.text = area.areaName;
 		area.Open();

@@ -70,12 +70,12 @@ public class Teletype : MonoBehaviour
 			str = "<color=#" + ColorUtility.ToHtmlStringRGBA(normalColor) + ">" + _content.Substring(0, n) + "</color>";
 		}
 		string end = "";
-		if(n+1 < _content.Length)
+		if(n < _content.Length)
 		{
 			end = "<color=#" + ColorUtility.ToHtmlStringRGBA(caretColor) + ">" + _content.Substring(n, 1) + "</color>";
 		}
 		string rest = "";
-		if(n+2 < _content.Length)
+		if(n+1 < _content.Length)
 		{
 			rest = "<color=#00000001>" + _content.Substring(n+1) + "</color>";
 		}

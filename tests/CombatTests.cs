@@ -166,4 +166,24 @@ public class CombatTests
         Game.Run(2f);
         Assert.InRange(Intercept.DeltaDegrees(raider.transform, Scene.Nexus.Position - raider.Position), 0f, 40f);
     }
+
+    [Fact]
+    public void AWaveLaunchesFromTheNextBayWithAWaveReady()
+    {
+        Game.Start();
+        Ship raider = Scene.RaiderShip;
+        raider.GetComponent<ShipAI>().enabled = false;
+        FighterModule first = raider.GetComponentInChildren<FighterModule>();
+        FighterModule second = Scene.AddModule<FighterModule>(raider, 0, -2);
+        second.fighterPrefab = first.fighterPrefab;
+        second.cooldown = 0.05f;
+        raider.RefreshBuild();
+        Game.Run(0.1f);
+        Assert.Equal(1, raider.Fighters.WavesReady);
+
+        Assert.True(raider.Fighters.LaunchWave(Scene.PlayerShip));
+        Assert.False(second.WaveReady);
+        Assert.Equal(3, GameManager.Instance.transients.GetComponentsInChildren<Fighter>().Length);
+        Assert.False(raider.Fighters.LaunchWave(Scene.PlayerShip));
+    }
 }

@@ -61,15 +61,21 @@ public class DialogueTests
     {
         Game.Start();
         MissionConversation urgent = new MissionConversation { actorId = ActorId.ALIEN, priority = 5, conversationId = "Station Channel", mission = MissionManager.GetMission("FirstContact") };
+        // An actor with no team talks all the same.
+        MissionConversation stray = new MissionConversation { actorId = ActorId.NONE, priority = 1, conversationId = "Veil Trader", mission = MissionManager.GetMission("FirstContact") };
         ConversationManager.AddMissionConversation(urgent);
+        ConversationManager.AddMissionConversation(stray);
         try
         {
             ConversationManager.OpenConversation(ActorId.ALIEN);
             Assert.StartsWith("Home Station", Panel.uiControls.npcSubtitles.teletype.Text);
+            ConversationManager.OpenConversation(ActorId.NONE);
+            Assert.StartsWith("Unknown vessel", Panel.uiControls.npcSubtitles.teletype.Text);
         }
         finally
         {
             ConversationManager.RemoveMissionConversation(urgent);
+            ConversationManager.RemoveMissionConversation(stray);
         }
     }
 
@@ -127,5 +133,30 @@ public class DialogueTests
         ConversationManager.OpenConversation(ActorId.ALIEN);
         Program.Run("click Continue");
         Assert.Contains("It's Commander again. Any titanium to spare?", Responses());
+    }
+
+    [Fact]
+    public void AResponseKeepsWhatItsNextLineTakes()
+    {
+        Game.Start();
+        Scene.PlayerShip.Commodities.SetCurrent(Commodity.GOLD, 10);
+        HailAlien();
+        Program.Run("click Continue");
+        Program.Run("click Trade 10 gold");
+        Game.Run(0.1f);
+        Assert.Equal(0, Scene.PlayerShip.Commodities.GetCurrent(Commodity.GOLD));
+        Assert.Equal("-10 Gold", Panel.resourceContainer.GetComponentInChildren<CommodityDelta>().text.text);
+    }
+
+    [Fact]
+    public void AFlagSetTwiceIsGoneAfterOneClear()
+    {
+        Game.Start();
+        ConversationManager.OpenConversation(ActorId.ALIEN);
+        InteractionManager lua = InteractionManager.Instance;
+        lua.SetFlag("met");
+        lua.SetFlag("met");
+        lua.ClearFlag("met");
+        Assert.False(lua.GetFlag("met"));
     }
 }

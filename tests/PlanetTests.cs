@@ -112,6 +112,12 @@ public class PlanetTests
         Game.Run(0.1f);
         Assert.False(Player.InCombat);
 
+        terra.surveyable = false;
+        Program.Run("X");
+        Assert.Equal("Surface Landing Impossible", Text("Prompt Action"));
+        Assert.Null(UnityEngine.Object.FindObjectOfType<SurveyLander>());
+        terra.surveyable = true;
+
         terra.State = State.SURVEY_COMPLETE;
         Assert.False(terra.CanStartSurvey);
 
@@ -166,7 +172,7 @@ public class PlanetTests
         Program.Run("X");
         Program.Run("wait 3");
         Material scene = Scene.Terra.visual.GetComponent<Renderer>().sharedMaterial;
-        Assert.Equal(255, scene.GetTexture("_TerrainMap").width);
+        Assert.Equal(256, scene.GetTexture("_TerrainMap").width);
 
         Scene.Terra.GenerateFromSeed(Scene.Terra.seed);
         Game.Run(3);
@@ -179,7 +185,7 @@ public class PlanetTests
         Material a = Scene.Terra.visual.GetComponent<Renderer>().sharedMaterial;
         Material b = copy.visual.GetComponent<Renderer>().sharedMaterial;
         Assert.NotSame(a, b);
-        Assert.Equal(511, b.GetTexture("_TerrainMap").width);
+        Assert.Equal(512, b.GetTexture("_TerrainMap").width);
         Assert.Equal(a.GetFloat("_Oceans"), b.GetFloat("_Oceans"));
         Assert.Equal(a.GetTextureOffset("_Cloud2"), b.GetTextureOffset("_Cloud2"));
         Texture2D mapA = (Texture2D)a.GetTexture("_TerrainMap");
@@ -207,6 +213,10 @@ public class PlanetTests
         Scene.Terra.FindStar();
         Assert.Equal(Color.black, air.GetColor("_Color"));
         Assert.Equal(Color.black, air.GetColor("_InnerRingColor"));
+
+        // A planet with no atmosphere renderer finds its star all the same.
+        Scene.Terra.atmosphereRenderer = null;
+        Scene.Terra.FindStar();
     }
 
     [Fact]

@@ -44,6 +44,17 @@ public class StationTests
     }
 
     [Fact]
+    public void NoDockingWithHostilesNear()
+    {
+        Game.Start();
+        Scene.RaiderShip.transform.position = Scene.PlayerShip.Position + new Vector3(0, 0, 100);
+        Game.Run(0.1f);
+        Assert.Equal("Cannot dock while hostiles near", Scene.Ui.interactionPrompt.action.text);
+        Program.Run("X");
+        Assert.Equal(GameManager.GameContext.IN_GAME, GameManager.Context);
+    }
+
+    [Fact]
     public void LeavingWithoutEnginesShowsTheAlertAndStaysDocked()
     {
         Game.Start();
@@ -85,6 +96,15 @@ public class StationTests
         Game.Run(0.1f);
         Assert.Equal("Research Lab", Station.areaTitle.text);
         Assert.Equal("120 Research Points", Station.research.researchPoints.text);
+
+        // A second change within the delay leaves only the newest area open.
+        Program.Run("click Shipyard");
+        Program.Run("click Command");
+        Thread.Sleep(450);
+        Game.Run(0.1f);
+        Assert.False(Station.shipyard.gameObject.activeSelf);
+        Assert.True(Station.command.gameObject.activeSelf);
+        Assert.Equal("Command Deck", Station.areaTitle.text);
     }
 
     [Fact]

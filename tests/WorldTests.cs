@@ -131,4 +131,15 @@ public class WorldTests
         Assert.NotEqual(first, Player.PlayerShip);
         Assert.Contains(Player.PlayerShip, GameWorld.ActiveShips);
     }
+
+    [Fact]
+    public void ASaveNamingATypeOutsideTheGameIsRefused()
+    {
+        Game.Start();
+        GameManager game = GameManager.Instance;
+        string json = game.GetSaveJson(GameManager.QuickSave());
+        Assert.Contains("\"ShipCommodityData, Game\"", json);
+        json = json.Replace("\"ShipCommodityData, Game\"", "\"System.Collections.Generic.Dictionary`2[[System.String, System.Private.CoreLib],[System.Object, System.Private.CoreLib]], System.Private.CoreLib\"");
+        Assert.Throws<Newtonsoft.Json.JsonSerializationException>(() => game.GameDataFromJson(json));
+    }
 }
