@@ -17,13 +17,13 @@ public class AnomalyManager : Manager<AnomalyManager> {
     /// <summary>
     /// The key is the asset name, not the prefixed Id; unknown names give null.
     /// </summary>
-    public static PlanetAnomaly GetAnomaly(string surveyId) {
+    public static PlanetAnomaly GetAnomaly(string anomalyName) {
         if (anomalyLookUp == null) {
             Instance.Init();
         }
 
         PlanetAnomaly anomaly = null;
-        anomalyLookUp.TryGetValue(surveyId, out anomaly);
+        anomalyLookUp.TryGetValue(anomalyName, out anomaly);
         return anomaly;
     }
     

@@ -116,9 +116,9 @@ public class CameraController : MonoBehaviour
             }
             target.y = newHeight;
             gameCamera.transform.position = target + UpdateShake();
-            float ratio2 = mapRect.rect.width / mapRect.rect.height;
+            float mapAspect = mapRect.rect.width / mapRect.rect.height;
             Vector3 pos = GameWorld.PlayerCoordinates.MapCoordinates;
-            pos.y = gameCamera.transform.position.y * ratio2 / 4000f;
+            pos.y = gameCamera.transform.position.y * mapAspect / 4000f;
             mapCamera.transform.position = pos;
             //  this formula sets the transparency of map vs game
             float alpha = Mathf.Clamp((newHeight - (maxGameElevation+25)) / (maxGameElevation + 25 + mapFadeInBand), 0, 1);

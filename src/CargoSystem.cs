@@ -73,8 +73,8 @@ public class CargoSystem : ShipSystem<CargoModule>
 
                 if(CanPickUp(drop))
                 {
-                    GameObject main = PoolingManager.GetInstance("Tractor Beam");
-                    TractorBeam beam = main.GetComponent<TractorBeam>();
+                    GameObject beamObject = PoolingManager.GetInstance("Tractor Beam");
+                    TractorBeam beam = beamObject.GetComponent<TractorBeam>();
                     // The beam may reach 2 units past the pickup range so a drop at the edge isn't
                     // dropped right after being grabbed.
                     beam.maxDistance = PickUpDistance + 2;

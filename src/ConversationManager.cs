@@ -104,8 +104,8 @@ public class ConversationManager : Manager<ConversationManager>
             missionConversations[missionConvo.actorId] = new List<MissionConversation>();
         }
 
-        var buffCommo = missionConversations[missionConvo.actorId];
-        buffCommo.Add(missionConvo);
+        var conversations = missionConversations[missionConvo.actorId];
+        conversations.Add(missionConvo);
 
         // Sorted descending by priority. List.Sort is not stable, so entries with equal priority
         // may be reordered.

@@ -253,18 +253,18 @@ public class DevUtil : MonoBehaviour, IStatModifier
         fps1Samples[fpsIndex] = Time.unscaledDeltaTime;
         fps2Samples[fpsIndex] = GameTaskManager.Instance.lastFrameTime;
 
-        float fpsA = 0f;
-        float fpsB = 0f;
+        float fps1Seconds = 0f;
+        float fps2Seconds = 0f;
         // Until the buffers fill, the zero entries still count toward Length, so the first
         // readings come out too high.
         for (int i = 0; i < fps1Samples.Length; i++)
         {
-            fpsA += fps1Samples[i];
-            fpsB += fps2Samples[i];
+            fps1Seconds += fps1Samples[i];
+            fps2Seconds += fps2Samples[i];
         }
 
-        int fps1 = (int)(fps1Samples.Length / fpsA);
-        int fps2 = (int)(fps2Samples.Length / fpsB);
+        int fps1 = (int)(fps1Samples.Length / fps1Seconds);
+        int fps2 = (int)(fps2Samples.Length / fps2Seconds);
         fpsIndex++;
 
         if (fpsDisplay != null)

@@ -133,8 +133,8 @@ public class DiamondSquarePlanet : Planet
 
         // Sea level is picked as a fraction of the actual elevation span, e.g. min 0.3, max 0.7
         // and fraction 0.25 give 0.4.
-        float seaLevelRange = UniverseGenerator.Range(minSeaLevel, maxSeaLevel, random);
-        seaLevel = Mathf.Lerp(minElevation, maxElevation, seaLevelRange);
+        float seaLevelFraction = UniverseGenerator.Range(minSeaLevel, maxSeaLevel, random);
+        seaLevel = Mathf.Lerp(minElevation, maxElevation, seaLevelFraction);
         localPlanetMaterial.SetFloat("_Oceans", seaLevel);
 
         // Each enabled tint uses one random draw, so toggling a flag shifts every offset drawn
@@ -249,8 +249,8 @@ public class DiamondSquarePlanet : Planet
         lowElevation = minElevation;
         highElevation = maxElevation;
 
-        float seaLevelRange = UniverseGenerator.Range(minSeaLevel, maxSeaLevel, random);
-        seaLevel = Mathf.Lerp(minElevation, maxElevation, seaLevelRange);
+        float seaLevelFraction = UniverseGenerator.Range(minSeaLevel, maxSeaLevel, random);
+        seaLevel = Mathf.Lerp(minElevation, maxElevation, seaLevelFraction);
         localPlanetMaterial.SetFloat("_Oceans", seaLevel);
 
         if (randomBaseTint)

@@ -110,18 +110,18 @@ public class Edgedar : MonoBehaviour {
     /// loses its label. Side edges compare y within 25 units and top/bottom compare x within 40.
     /// Ties count the later icon as farther.
     /// </summary>
-    private void CheckEdge(List<EdgedarIcon> icons, int edge)
+    private void CheckEdge(List<EdgedarIcon> edgeIcons, int edge)
     {
         const int verti = 25;
         const int horiz = 40;
 
-        for (int k = 0; k < icons.Count; k++)
+        for (int k = 0; k < edgeIcons.Count; k++)
         {
-            EdgedarIcon icon = icons[k];
+            EdgedarIcon icon = edgeIcons[k];
 
-            for (int i = k + 1; i < icons.Count; i++)
+            for (int i = k + 1; i < edgeIcons.Count; i++)
             {
-                EdgedarIcon otherIcon = icons[i];
+                EdgedarIcon otherIcon = edgeIcons[i];
 
                 if (edge == 0 || edge == 1)
                 {
@@ -192,7 +192,7 @@ public class Edgedar : MonoBehaviour {
         float closestDist = Mathf.Infinity;
         // whether we are offscreen or not
         bool offscreen = false;
-        bool looseOff = false;
+        bool nearscreen = false;
         int edge = 0;
 
         // Only the four side planes are tested; near and far (4, 5) are skipped. The closest hit
@@ -216,7 +216,7 @@ public class Edgedar : MonoBehaviour {
                         // and its arrow is hidden.
                         if (hitdist + 10 > distance)
                         {
-                            looseOff = true;
+                            nearscreen = true;
                         }
                     }
                 }
@@ -230,17 +230,17 @@ public class Edgedar : MonoBehaviour {
             // When a collider exists, this replaces the 10-unit test: the arrow is hidden while
             // any part of the half-size bounds is inside the frustum.
             Bounds b = new Bounds(icon.target.visualCollider.bounds.center, icon.target.visualCollider.bounds.size * 0.5f);
-            looseOff = GeometryUtility.TestPlanesAABB(frustumPlanes, b);
+            nearscreen = GeometryUtility.TestPlanesAABB(frustumPlanes, b);
         }
         icon.offscreen = offscreen;
-        icon.nearscreen = looseOff;
+        icon.nearscreen = nearscreen;
 
         Vector2 viewportPos;
 
         if (offscreen)
         {
             viewportPos = gameCamera.WorldToViewportPoint(intersection);
-            if (looseOff)
+            if (nearscreen)
             {
                 icon.Visible = false;
             }

@@ -197,8 +197,8 @@ public class GameManager : Manager<GameManager>, ISaveable<GameData> {
             Player.PlayerShip = null;
         }
         PoolingManager.Reset();
-        foreach (Transform transform in Instance.transients) {
-            Destroy(transform.gameObject);
+        foreach (Transform transient in Instance.transients) {
+            Destroy(transient.gameObject);
         }
         MapManager.LoadFromGameData(data);
         Player.Instance.LoadFromData(data.playerData);

@@ -88,8 +88,8 @@ public class GameSector : MonoBehaviour, ISaveable<SectorData>
             if (!persistentObject.IsAlive) {
                 continue;
             }
-            PersistentData matching = persistentObject.GetSaveData();
-            if (string.IsNullOrEmpty(matching.prefabName)) {
+            PersistentData saveData = persistentObject.GetSaveData();
+            if (string.IsNullOrEmpty(saveData.prefabName)) {
                 Debug.LogWarning("Persistent Object failed to define prefab name");
                 continue;
             }

@@ -136,13 +136,10 @@ public class GameTaskManager : Manager<GameTaskManager> {
     IEnumerator EndOfFrame () {
         yield return new WaitForEndOfFrame();
         
-        float tg;
-
-        tg = Time.realtimeSinceStartup - currentFrameStart;
+        float beforeTasks = Time.realtimeSinceStartup - currentFrameStart;
         RunTasks();
         lastFrameTime = Time.realtimeSinceStartup - currentFrameStart;
-        float taskTime;
-        taskTime = lastFrameTime - tg;
+        float taskTime = lastFrameTime - beforeTasks;
         if (taskTime > 0.03f) {
             Warn("GameTasks took " + taskTime);
         }

@@ -320,14 +320,14 @@ public class InteractionManager : Manager<InteractionManager>, ISaveable<List<In
 			amount = 0;
 		}
 		// The amount is negated so Adjust subtracts it; the indicator shows the negative quantity.
-		int quanitiy = (int)-amount;
+		int quantity = (int)-amount;
 		Commodity c = (Commodity)System.Enum.Parse(typeof(Commodity), commodity);
-		Player.PlayerShip.Commodities.Adjust(c, quanitiy);
+		Player.PlayerShip.Commodities.Adjust(c, quantity);
 
 		// Generate UI indicators when using interaction system
 		if (amount != 0 && resourceContainer != null && commodityDeltaPrefab != null) {
 			CommodityDelta indicator = Instantiate(commodityDeltaPrefab, resourceContainer, false);
-			indicator.Quantity = new CommodityQuantity(c, quanitiy);
+			indicator.Quantity = new CommodityQuantity(c, quantity);
 		}
 	}
 

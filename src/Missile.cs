@@ -172,14 +172,14 @@ public class Missile : MonoBehaviour, IPoolableComponent {
 		remove.OnRemoveComplete = pooled.Decommission;
 
 		if (armed) {
-			GameObject e = PoolingManager.GetInstance (this.detonatePrefab);
+			GameObject blast = PoolingManager.GetInstance (this.detonatePrefab);
 			SoundManager.PlaySound (SoundManager.GameSound.MISSILE_BLAST, transform.position, 1f);
-			e.transform.position = transform.position;
-			AOEBurst proj = e.GetComponent<AOEBurst> ();
-			proj.team = Owner.Team;
-			proj.maxDamage = damage;
+			blast.transform.position = transform.position;
+			AOEBurst burst = blast.GetComponent<AOEBurst> ();
+			burst.team = Owner.Team;
+			burst.maxDamage = damage;
 
-			Rigidbody rigid = e.GetComponent<Rigidbody> ();
+			Rigidbody rigid = blast.GetComponent<Rigidbody> ();
 			// The blast inherits a quarter of the missile's velocity so it drifts along the flight
 			// path.
 			rigid.velocity = Rigid.velocity * 0.25f;

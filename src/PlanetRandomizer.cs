@@ -13,7 +13,7 @@ public class PlanetRandomizer : MonoBehaviour
     public float delay = 1.0f;
     private PersistentData coreData;
     private System.Random random;
-    private int i = 0;
+    private int templateIndex = 0;
     private float timer = 0;
 
     void Start()
@@ -47,12 +47,12 @@ public class PlanetRandomizer : MonoBehaviour
 
         // The index increments before use, so the first planet shown is template 1, not 0, and the
         // sequence wraps after the last template.
-        i++;
-        if (i >= proceduralPlanets.Count)
+        templateIndex++;
+        if (templateIndex >= proceduralPlanets.Count)
         {
-            i = 0;
+            templateIndex = 0;
         }
-        var proceduralPlanet = proceduralPlanets[i];
+        var proceduralPlanet = proceduralPlanets[templateIndex];
 
         // Assumes GenerateOrbit returns PlanetData; if it does not, the cast yields null and the
         // next line throws.

@@ -651,10 +651,10 @@ public class ShipAI : MonoBehaviour
             }
             if (Team.IsFriend(ship.Owner))
             {
-                float dist2 = Vector3.Distance(Ship.Position, ship.Position);
+                float dist = Vector3.Distance(Ship.Position, ship.Position);
                 // Friendly threat within 500 units adds up into localStrength. This ship counts
                 // too, since it passes the friend check.
-                if (dist2 < 500f)
+                if (dist < 500f)
                 {
                     localStrength += ship.threatLevel;
                 }

@@ -216,8 +216,8 @@ public class StationUI : MonoBehaviour
 	private IEnumerator DelayedAreaOpen(StationScreen area, float delay)
 	{
 		area.gameObject.SetActive(true);
-		float tr = Time.realtimeSinceStartup;
-		while(Time.realtimeSinceStartup < tr + delay)
+		float startTime = Time.realtimeSinceStartup;
+		while(Time.realtimeSinceStartup < startTime + delay)
 		{
 			yield return null;
 		}
