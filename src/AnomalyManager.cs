@@ -136,7 +136,6 @@ public class AnomalyManager : Manager<AnomalyManager> {
     }
 
     private PlanetAnomaly CreateAnomalyAsset(string id) {
-        var instance = ScriptableObject.CreateInstance<PlanetAnomaly>();
-        return instance;
+        return ScriptableObject.CreateInstance<PlanetAnomaly>();
     }
 }

@@ -104,8 +104,7 @@ public class ConversationManager : Manager<ConversationManager>
             missionConversations[missionConvo.actorId] = new List<MissionConversation>();
         }
 
-        var conversations = missionConversations[missionConvo.actorId];
-        conversations.Add(missionConvo);
+        missionConversations[missionConvo.actorId].Add(missionConvo);
 
         // Sorted descending by priority. List.Sort is not stable, so entries with equal priority
         // may be reordered.
@@ -199,14 +198,12 @@ public class ConversationManager : Manager<ConversationManager>
     /// </summary>
     public double GetDisposition()
     {
-        var disposition = TeamManager.GetTeam(conversantTeam).GetDisposition(TeamId.PLAYER);
-        return disposition;
+        return TeamManager.GetTeam(conversantTeam).GetDisposition(TeamId.PLAYER);
     }
 
     public double GetTeamDisposition(string teamId1, string teamId2)
     {
-        var disposition = TeamManager.GetDisposition(GetTeamId(teamId1), GetTeamId(teamId2));
-        return disposition;
+        return TeamManager.GetDisposition(GetTeamId(teamId1), GetTeamId(teamId2));
     }
 
     public void AdjustDisposition(double delta)

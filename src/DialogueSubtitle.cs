@@ -41,8 +41,7 @@ public class DialogueSubtitle : AbstractUISubtitleControls
         {
             // The portrait goes into the material's _SourceImage texture, not the Image sprite;
             // material is shared unless the Image has its own instance.
-            Texture2D portraitTexture2D = subtitle.GetSpeakerPortrait();
-            portrait.material.SetTexture("_SourceImage", portraitTexture2D);
+            portrait.material.SetTexture("_SourceImage", subtitle.GetSpeakerPortrait());
         }
         if (teletype != null) teletype.Text = subtitle.formattedText.text;
     }

@@ -58,8 +58,7 @@ public class EngineSystem : ShipSystem<EngineModule>
             }
 
             // Steady speed where force equals drag; ignores efficacy, turbo and energy limits.
-            float maxForce = total / (rigid.mass * rigid.drag);
-            return maxForce;
+            return total / (rigid.mass * rigid.drag);
         }
     }
 
@@ -162,7 +161,7 @@ public class EngineSystem : ShipSystem<EngineModule>
             }
         }
 
-        _turboBoost = 1f + ((float)Ship.Stats.GetStatValue(Stat.TURBO_BOOST) / 100f);
+        _turboBoost = 1f + (Ship.Stats.GetStatValue(Stat.TURBO_BOOST) / 100f);
     }
 
     private void UpdateHopper()

@@ -72,7 +72,6 @@ public class GameManager : Manager<GameManager>, ISaveable<GameData> {
     }
 
     public static System.DateTime GetGameDate(int offset = 0) {
-        GameManager gm = Instance;
         System.DateTime dateTime = new System.DateTime(Instance.gameStartDate.year, Instance.gameStartDate.month, Instance.gameStartDate.day);
         double secOffset = (double)offset * (86400f / SECONDS_PER_DAY);
         dateTime = dateTime.AddSeconds(secOffset);
@@ -181,10 +180,9 @@ public class GameManager : Manager<GameManager>, ISaveable<GameData> {
     }
 
     public string GetSaveJson (GameData gameData) {
-        string jsonString = JsonConvert.SerializeObject(gameData, Formatting.Indented, new JsonSerializerSettings {
+        return JsonConvert.SerializeObject(gameData, Formatting.Indented, new JsonSerializerSettings {
             TypeNameHandling = TypeNameHandling.Auto
         });
-        return jsonString;
     }
 
     public void LoadFromData (GameData data) {
@@ -210,7 +208,6 @@ public class GameManager : Manager<GameManager>, ISaveable<GameData> {
     }
 
     public GameData GameDataFromJson (string json) {
-        GameData gameData = JsonConvert.DeserializeObject<GameData>(json, new JsonSerializerSettings { TypeNameHandling = TypeNameHandling.Auto, SerializationBinder = new SaveTypeBinder() });
-        return gameData;
+        return JsonConvert.DeserializeObject<GameData>(json, new JsonSerializerSettings { TypeNameHandling = TypeNameHandling.Auto, SerializationBinder = new SaveTypeBinder() });
     }
 }

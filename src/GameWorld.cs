@@ -94,7 +94,7 @@ public class GameWorld : Manager<GameWorld>
     /// </summary>
     public override void Init()
     {
-        sectors = new List<GameSector>(FindObjectsOfType(typeof(GameSector)) as GameSector[]);
+        sectors = new List<GameSector>(FindObjectsOfType<GameSector>());
         GameSector start = GetSector(GameManager.Instance.startSector);
         ActivateSector(start != null ? start : sectors[0]);
     }

@@ -37,8 +37,7 @@ public class HexGrid<T> : MonoBehaviour where T : MonoBehaviour, IHexCell
             }
 
             // Stop other functions from modifying our main list
-            List<T> outList = new List<T>(_cellLookup.Values);
-            return outList;
+            return new List<T>(_cellLookup.Values);
         }
     }
 
@@ -183,7 +182,7 @@ public class HexGrid<T> : MonoBehaviour where T : MonoBehaviour, IHexCell
         HashSet<HexCoordinates> visited = new HashSet<HexCoordinates>();
         FloodFill(start, visited, hexPassable);
         // False when start fails the test, because the fill then visits nothing.
-        return visited.Contains(end) ? true : false;
+        return visited.Contains(end);
     }
 
     public virtual void FloodFill(HexCoordinates start, HashSet<HexCoordinates> visited, HexTest hexTest = null)
@@ -194,7 +193,7 @@ public class HexGrid<T> : MonoBehaviour where T : MonoBehaviour, IHexCell
         }
 
         Queue<HexCoordinates> frontier = new Queue<HexCoordinates>();
-        if (hexTest == null || hexTest(start) == true)
+        if (hexTest == null || hexTest(start))
         {
             frontier.Enqueue(start);
             // Coordinates are marked visited when they are queued, so each one is queued at most
@@ -211,7 +210,7 @@ public class HexGrid<T> : MonoBehaviour where T : MonoBehaviour, IHexCell
             {
                 if (!visited.Contains(neighborCoord))
                 {
-                    if (hexTest == null || hexTest(neighborCoord) == true)
+                    if (hexTest == null || hexTest(neighborCoord))
                     {
                         visited.Add(neighborCoord);
                         frontier.Enqueue(neighborCoord);

@@ -201,9 +201,7 @@ public class InteractionManager : Manager<InteractionManager>, ISaveable<List<In
 
 	public bool GetRemoteFlag(string interactionId, string flagId)
 	{
-		bool result = false;
-
-		return result;
+		return false;
 	}
 
 	public void ActivateMission(string missionId)

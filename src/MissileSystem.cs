@@ -7,8 +7,7 @@ public class MissileSystem : ShipSystem<MissileModule>
         get
         {
             // Each module adds 1.25 shots per second; two modules give 2.5, one every 0.4 seconds.
-            float total = ModuleCount * (1f / 0.8f);
-            return total;
+            return ModuleCount * (1f / 0.8f);
         }
     }
 

@@ -18,7 +18,7 @@ public class ResourceDrop : Drop {
 		// Random.Range with ints excludes the max, so amount runs from minAmount to maxAmount - 1.
 		amount = Random.Range( minAmount,maxAmount );
 		// Scale follows amount relative to max, e.g. 5 of 10 gives half size.
-		float ratio = ((float)amount / (float)maxAmount);
+		float ratio = (float)amount / maxAmount;
 
 		transform.localScale = new Vector3 (ratio,ratio,ratio);
 	}

@@ -442,7 +442,6 @@ public class ShipAI : MonoBehaviour
             missileWaveTimer = 0;
             missileWaveCount = 0;
         }
-        return;
     }
 
     private void UpdateFighters()
@@ -475,7 +474,6 @@ public class ShipAI : MonoBehaviour
         {
             fighterWaveTimer += Time.deltaTime;
         }
-        return;
     }
 
     protected virtual void UpdatePatrol(PatrolCommand patrol)
@@ -625,7 +623,7 @@ public class ShipAI : MonoBehaviour
     protected virtual IEnumerable ChooseCommand()
     {
         // The Unity null check catches a destroyed component whose scheduled task still runs.
-        if (this == null || !this)
+        if (this == null)
         {
             yield break;
         }
@@ -772,7 +770,7 @@ public class ShipAI : MonoBehaviour
             }
         }
 
-        command = (ICommand)chosenCommand;
+        command = chosenCommand;
         yield return null;
     }
     // coroutine for updating the turret target
@@ -853,7 +851,6 @@ public class ShipAI : MonoBehaviour
                 {
                     continue;
                 }
-                float dist = Vector3.Distance(Ship.Position, rigid.transform.position);
 
                 float value = EvaluateCollision(rigid);
                 if (Player.PlayerShip != null && Player.PlayerShip.Rigid == rigid)
@@ -905,7 +902,7 @@ public class ShipAI : MonoBehaviour
                 // Distance is measured in ship radii, so the push grows sharply as bodies overlap.
                 // A body one radius away of equal mass pushes with 1 × REPULSION.
                 float distance = delta.magnitude / maxDist;
-                forces += delta.normalized * knockback / 1f / distance;
+                forces += delta.normalized * knockback / distance;
             }
         }
         // Acceleration mode ignores this ship's mass, because the mass ratio is already built into
@@ -927,8 +924,7 @@ public class ShipAI : MonoBehaviour
             return 0;
         }
         float massRatio = other.mass / Ship.Rigid.mass;
-        float threatValue = missDist * massRatio;
-        return threatValue;
+        return missDist * massRatio;
     }
 
     /// <summary>
