@@ -64,18 +64,18 @@ public class AnomalyManager : Manager<AnomalyManager> {
     private static void SurveyLanded() {
         var anomaly = currentInteraction.anomaly;
         if (anomaly.image) {
-            Manager<UIManager>.Instance.surveyPanel.anomalyImage.material.SetTexture("_SourceImage", anomaly.image.texture);
+            UIManager.Instance.surveyPanel.anomalyImage.material.SetTexture("_SourceImage", anomaly.image.texture);
         } else {
-            Manager<UIManager>.Instance.surveyPanel.anomalyImage.material.SetTexture("_SourceImage", null);
+            UIManager.Instance.surveyPanel.anomalyImage.material.SetTexture("_SourceImage", null);
         }
-        Manager<UIManager>.Instance.surveyPanel.OnSurveyClose = EndSurvey;
+        UIManager.Instance.surveyPanel.OnSurveyClose = EndSurvey;
         
         // Start survey.
         DialogueManager.DatabaseManager.Clear();
         DialogueManager.DatabaseManager.Add(Instance.database);
-        DialogueManager.UseDialogueUI(Manager<UIManager>.Instance.surveyPanel.gameObject);
+        DialogueManager.UseDialogueUI(UIManager.Instance.surveyPanel.gameObject);
         Debug.Log("Starting anomaly " + anomaly.Id);
-        InteractionManager.StartInteraction(Manager<UIManager>.Instance.surveyPanel.resourceContainer, anomaly.Id);
+        InteractionManager.StartInteraction(UIManager.Instance.surveyPanel.resourceContainer, anomaly.Id);
         // The conversation title must equal the anomaly asset name.
         DialogueManager.StartConversation(anomaly.name);
         Debug.Log("Anomaly started");

@@ -55,7 +55,7 @@ public class CameraController : MonoBehaviour
         targetElevation = startGameHeight;
         gameCamElevation = targetElevation;
         mapCamElevation = startMapHeight;
-        mapCanvasGroup = Manager<UIManager>.Instance.mapCanvas.GetComponent<CanvasGroup>();
+        mapCanvasGroup = UIManager.Instance.mapCanvas.GetComponent<CanvasGroup>();
         mapRect = mapCanvasGroup.GetComponent<RectTransform>();
     }
 

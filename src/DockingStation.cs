@@ -40,7 +40,7 @@ public class DockingStation : Interactable
         {
             return;
         }
-        Manager<UIManager>.Instance.stationScreen.OpenStation();
+        UIManager.Instance.stationScreen.OpenStation();
     }
 
     public override void SetAsFocus()
@@ -54,11 +54,11 @@ public class DockingStation : Interactable
         // The prompt is refreshed every frame while focused so it follows the combat state.
         if (Player.InCombat)
         {
-            Manager<UIManager>.Instance.interactionPrompt.SetText(stationName, "Cannot dock while hostiles near");
+            UIManager.Instance.interactionPrompt.SetText(stationName, "Cannot dock while hostiles near");
         }
         else
         {
-            Manager<UIManager>.Instance.interactionPrompt.SetText(stationName, "Press 'X' to Dock");
+            UIManager.Instance.interactionPrompt.SetText(stationName, "Press 'X' to Dock");
         }
     }
 }

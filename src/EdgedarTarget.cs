@@ -30,7 +30,7 @@ public class EdgedarTarget : MonoBehaviour
 
     void Start()
     {
-        EdgedarIcon icon = Manager<UIManager>.Instance.edgedar.RegisterEdgedarTarget(this);
+        EdgedarIcon icon = UIManager.Instance.edgedar.RegisterEdgedarTarget(this);
         icon.target = this;
     }
 }

@@ -287,46 +287,46 @@ public class PlanetInteractable : Interactable
         {
             if (Player.PlayerShip != null && Player.PlayerShip.Surveyor != null && Player.PlayerShip.Surveyor.CanSurvey)
             {
-                Manager<UIManager>.Instance.interactionPrompt.SetText(PlanetName + ": Unsurveyed", "Press 'X' to Scan");
+                UIManager.Instance.interactionPrompt.SetText(PlanetName + ": Unsurveyed", "Press 'X' to Scan");
             }
             else {
-                Manager<UIManager>.Instance.interactionPrompt.SetText(PlanetName, "");
+                UIManager.Instance.interactionPrompt.SetText(PlanetName, "");
             }
         }
         else if (!surveyable)
         {
-            Manager<UIManager>.Instance.interactionPrompt.SetText(PlanetName + ": Scan Complete", "Surface Landing Impossible");
+            UIManager.Instance.interactionPrompt.SetText(PlanetName + ": Scan Complete", "Surface Landing Impossible");
         }
         else if (anomaly != null && anomaly.surfaceEncounter)
         {
             if (_surveying) {
-                Manager<UIManager>.Instance.interactionPrompt.SetText(PlanetName + ": Surface anomaly detected", "Survey in progress");
+                UIManager.Instance.interactionPrompt.SetText(PlanetName + ": Surface anomaly detected", "Survey in progress");
             }
             else if (state == PlanetInteractionState.UNSURVEYED || state ==PlanetInteractionState.SURVEY_INCOMPLETE) {
                 // Player has fought recently, no new surveys.
                 if (Player.InCombat)
                 {
-                    Manager<UIManager>.Instance.interactionPrompt.SetText(PlanetName + ": Surface anomaly detected", "Can't start survey with hostiles near");
+                    UIManager.Instance.interactionPrompt.SetText(PlanetName + ": Surface anomaly detected", "Can't start survey with hostiles near");
                 }
                 else
                 {
                     if (state == PlanetInteractionState.UNSURVEYED)
                     {
-                        Manager<UIManager>.Instance.interactionPrompt.SetText(PlanetName + ": Surface anomaly detected", "Press 'X' to launch survey team");
+                        UIManager.Instance.interactionPrompt.SetText(PlanetName + ": Surface anomaly detected", "Press 'X' to launch survey team");
                     }
                     else
                     {
-                        Manager<UIManager>.Instance.interactionPrompt.SetText(PlanetName + ": Further investigation possible", "Press 'X' to re-survey planet");
+                        UIManager.Instance.interactionPrompt.SetText(PlanetName + ": Further investigation possible", "Press 'X' to re-survey planet");
                     }
                 }
             }
             else
             {
-                Manager<UIManager>.Instance.interactionPrompt.SetText(PlanetName + ": Survey complete", "");
+                UIManager.Instance.interactionPrompt.SetText(PlanetName + ": Survey complete", "");
             }
         }
         else {
-            Manager<UIManager>.Instance.interactionPrompt.SetText(PlanetName + ": No surface anomalies detected", "");
+            UIManager.Instance.interactionPrompt.SetText(PlanetName + ": No surface anomalies detected", "");
         }
     }
 }

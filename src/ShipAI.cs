@@ -1008,11 +1008,11 @@ public class ShipAI : MonoBehaviour
 
     void UpdateVisualizer()
     {
-        if (Manager<TeamManager>.Instance.visualizeAI)
+        if (TeamManager.Instance.visualizeAI)
         {
             if (visualizerInstance == null)
             {
-                visualizerInstance = Instantiate<AIVisualizer>(Manager<TeamManager>.Instance.aiVisualizerPrefab);
+                visualizerInstance = Instantiate<AIVisualizer>(TeamManager.Instance.aiVisualizerPrefab);
             }
             visualizerInstance.transform.position = Ship.Position;
             visualizerInstance.intercept.vector = interceptVector;

@@ -132,8 +132,8 @@ public class StationUI : MonoBehaviour
 			r.constraints = Player.PlayerShip.Rigid.constraints;
 			r.useGravity = false;
 
-			Player.PlayerShip.transform.position = Manager<Shipbuilder>.Instance.transform.position;
-			Player.PlayerShip.transform.rotation = Manager<Shipbuilder>.Instance.transform.rotation;
+			Player.PlayerShip.transform.position = Shipbuilder.Instance.transform.position;
+			Player.PlayerShip.transform.rotation = Shipbuilder.Instance.transform.rotation;
 			Player.PlayerShip.Rigid.constraints = RigidbodyConstraints.FreezeAll;
 
 			//	update station screens
@@ -155,7 +155,7 @@ public class StationUI : MonoBehaviour
 		//	can't leave without engines
 		if(Player.PlayerShip.Engines.ModuleCount < 1)
 		{
-			Manager<UIManager>.Instance.alert.ShowAlert("Launching from base without engines violates a number of Starcom regulations.\n\nAlso the laws of physics.", "Station Notice");
+			UIManager.Instance.alert.ShowAlert("Launching from base without engines violates a number of Starcom regulations.\n\nAlso the laws of physics.", "Station Notice");
 			return;
 		}
 
@@ -198,7 +198,7 @@ public class StationUI : MonoBehaviour
 		CurrentArea = shipyard;
 		// Resets any rotation the ship picked up so the shipyard view starts aligned with the
 		// shipbuilder.
-		Player.PlayerShip.transform.rotation = Manager<Shipbuilder>.Instance.transform.rotation;
+		Player.PlayerShip.transform.rotation = Shipbuilder.Instance.transform.rotation;
 	}
 
 	public void OpenComplete()
