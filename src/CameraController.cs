@@ -118,7 +118,7 @@ public class CameraController : MonoBehaviour
             gameCamera.transform.position = target + UpdateShake();
             float mapAspect = mapRect.rect.width / mapRect.rect.height;
             Vector3 pos = GameWorld.PlayerCoordinates.MapCoordinates;
-            pos.y = gameCamera.transform.position.y * mapAspect / 4000f;
+            pos.y = gameCamera.transform.position.y * mapAspect / SuperCoordinates.SECTOR_SIZE;
             mapCamera.transform.position = pos;
             //  this formula sets the transparency of map vs game
             float alpha = Mathf.Clamp((newHeight - (maxGameElevation+25)) / (maxGameElevation + 25 + mapFadeInBand), 0, 1);

@@ -111,7 +111,7 @@ public static partial class Scene
             Grid.cellPrefab = cell;
             Grid.hoverColor = new Color(1f, 1f, 0f);
             Grid.horizontalSpacing = 1.5f;
-            Grid.verticalSpacing = 1.732f;
+            Grid.verticalSpacing = HEX_ROW;
         }
         foreach (ExampleCell c in Grid.AllCells)
         {

@@ -61,10 +61,10 @@ public class ShipTests
         {
             EngineLoop.Hold(key, true);
         }
-        EngineLoop.Step(0.02f);
+        EngineLoop.Step(Time.fixedDeltaTime);
         ship.Rigid.velocity = Vector3.zero;
         ship.Reactor._energy = energy;
-        EngineLoop.Step(0.02f);
+        EngineLoop.Step(Time.fixedDeltaTime);
         foreach (KeyCode key in keys)
         {
             EngineLoop.Hold(key, false);
