@@ -183,7 +183,7 @@ public class ShipAI : MonoBehaviour
     void Start()
     {
         homePoint = transform.localPosition;
-        // Targets are re-evaluated twice a second, while commands are chosen every 3 seconds and
+        // Targets are re-evaluated ten times a second, while commands are chosen every 3 seconds and
         // collision threats every half second.
         GameTaskManager.ScheduleTask(UpdateTargets, 0.1f, 0, 0.5f);
         GameTaskManager.ScheduleTask(ChooseCommand, 3f, 0, 0.5f);

@@ -72,12 +72,12 @@ public static class Program
         switch (words[0])
         {
             case "wait":
-                Wait(Seconds(rest));
+                Wait(Number(rest));
                 break;
             case "hold":
                 string[] args = rest.Split(' ', StringSplitOptions.RemoveEmptyEntries);
                 KeyCode[] keys = args[0].Split('+').Select(Key).ToArray();
-                float seconds = Seconds(args[1]);
+                float seconds = Number(args[1]);
                 foreach (KeyCode key in keys)
                 {
                     EngineLoop.Hold(key, true);
@@ -90,7 +90,7 @@ public static class Program
                 EngineLoop.Step(FRAME);
                 break;
             case "scroll":
-                EngineLoop.Scroll(Seconds(rest));
+                EngineLoop.Scroll(Number(rest));
                 EngineLoop.Step(FRAME);
                 break;
             case "click":
@@ -118,7 +118,7 @@ public static class Program
         }
     }
 
-    static float Seconds(string text)
+    static float Number(string text)
     {
         return float.Parse(text, CultureInfo.InvariantCulture);
     }
@@ -168,13 +168,13 @@ public static class Program
     /// A text shows when it has any, and no canvas group above it is faded out; a button can be
     /// clicked when no canvas group above it is locked.
     /// </summary>
-    static bool Shows(Behaviour text, string value, bool clickable = false)
+    static bool Shows(Behaviour element, string value, bool clickable = false)
     {
-        if (!text.enabled || string.IsNullOrEmpty(value))
+        if (!element.enabled || string.IsNullOrEmpty(value))
         {
             return false;
         }
-        for (Transform t = text.transform; t != null; t = t.parent)
+        for (Transform t = element.transform; t != null; t = t.parent)
         {
             CanvasGroup group = t.GetComponent<CanvasGroup>();
             if (group != null && (clickable ? !group.interactable : group.alpha <= 0))

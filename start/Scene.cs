@@ -4,7 +4,7 @@ using UnityEngine.UI;
 
 /// <summary>
 /// What a Unity scene and its prefabs would hold, built in code from the game's own classes, with
-/// blank placeholder art. Each job's part lives in its own Build method; the roots are built
+/// blank placeholder art. Each part of the game lives in its own Build method; the roots are built
 /// inactive and then woken together, as a scene load does.
 /// </summary>
 public static partial class Scene

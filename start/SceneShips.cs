@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
@@ -104,7 +105,7 @@ public static partial class Scene
         rigid.angularDrag = 2f;
         rigid.useGravity = false;
         go.AddComponent<Owner>().teamId = team;
-        go.AddComponent<ShipCommodities>().startingResources = new System.Collections.Generic.List<CommodityQuantity>();
+        go.AddComponent<ShipCommodities>().startingResources = new List<CommodityQuantity>();
         go.AddComponent<Visible>();
         go.AddComponent<ReactorSystem>()._energy = 100;
         go.AddComponent<EngineSystem>().hopTransitionPrefab = HopPrefab;
@@ -158,7 +159,7 @@ public static partial class Scene
         smoke.particleSystem = Child<ParticleSystem>("Smoke", go.transform);
         ParticleSystem.EmissionModule emission = smoke.particleSystem.emission;
         emission.enabled = false;
-        burn.damageEffects = new System.Collections.Generic.List<DamageEffect> { smoke };
+        burn.damageEffects = new List<DamageEffect> { smoke };
         return module;
     }
 
